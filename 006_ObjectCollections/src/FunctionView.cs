@@ -1,0 +1,12 @@
+namespace ObjectCollections
+{
+	/// <summary>
+	/// Summary description for FunctionView.
+	/// </summary>
+	///
+
+	//FunctionView
+	class FunctionView : Function
+	{
+	}
+}
