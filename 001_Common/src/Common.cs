@@ -206,6 +206,7 @@ namespace Common
 		/// this too.
 		/// </summary>
 		public const byte MAX_PROP           = PROP_PAUSE_CLAMP_ON;
+		public const int COMMAND_WAIT_MILLIS_1S = 1000;	// timeout of one second for SendCommandReturnByte
 
 		/// <summary>
 		/// True for properties whose two bytes hold a signed value, so callers read them as short

@@ -73,6 +73,9 @@ namespace Common {
 
 		#endregion
 
+		// Record keys of the TalveRio ids: the system item ids of ID (0), ObjectType (1) and Parent (9).
+		public enum TALVERIO { ID = 0, TP = 1, PID = 9 }
+
 		#region ITEMVAL_PAIR
 		public class itemval {
 			public string item = "";

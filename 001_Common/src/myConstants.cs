@@ -41,19 +41,21 @@ namespace Common {
 		}
 
 		/// <summary>
-		/// ProgramFolder is read once during static initialization and not again.
+		/// ProgramFolder is read once during static initialization and not again. The program
+		/// folders use the system's separator: images are opened by the native GDI+ too, which
+		/// does not map Windows separators under Mono.
 		/// </summary>
 		public static string folderProgramRoot	= ProgramFolder
-			+ "\\" +
+			+ System.IO.Path.DirectorySeparatorChar +
 			companyName
-			+ "\\" +
+			+ System.IO.Path.DirectorySeparatorChar +
 			applicationName
-			+ "\\";
+			+ System.IO.Path.DirectorySeparatorChar;
 
 		public static string folderImages		= folderProgramRoot
-			+ "Images\\";
+			+ "Images" + System.IO.Path.DirectorySeparatorChar;
 
 		public static string folderArchiveObjects = folderImages
-			+ "archiveobjects\\";
+			+ "archiveobjects" + System.IO.Path.DirectorySeparatorChar;
 	}
 }

@@ -23,7 +23,7 @@ namespace SyriRix
     
 	public class wizardMoniterAccount : System.Windows.Forms.Form
 	{
-		private SyriRix.myWizardPages tabMain;
+		private melroTia.WizardPages tabMain;
 		private System.Windows.Forms.TabPage tabExistingLocalAccountConnect;
 		private System.Windows.Forms.TabPage tabExistingOrNewAccount;
 		private System.Windows.Forms.Button btnNext;
@@ -221,7 +221,7 @@ namespace SyriRix
             this.textBox7 = new System.Windows.Forms.TextBox();
             this.label39 = new System.Windows.Forms.Label();
             this.label44 = new System.Windows.Forms.Label();
-            this.tabMain = new SyriRix.myWizardPages();
+            this.tabMain = new melroTia.WizardPages();
             this.tabExistingOrNewAccount = new System.Windows.Forms.TabPage();
             this.rdoNewAccount = new System.Windows.Forms.RadioButton();
             this.panel1 = new System.Windows.Forms.Panel();

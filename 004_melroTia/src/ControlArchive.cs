@@ -19,7 +19,6 @@ namespace melroTia
         private System.ComponentModel.IContainer components = null;
 		private System.Windows.Forms.TreeView tvMain;
 		private System.Windows.Forms.SplitContainer splitContainer1;
-		private ArchiveObjectAdd archiveObjectAdd = null;
 		private System.Windows.Forms.TreeView tvObjects;
 		private SplitContainer scPackage = new SplitContainer();
 		private TreeView tvPackage = null;
@@ -117,7 +116,6 @@ namespace melroTia
 		}
 
 		public string selectedID = "";
-		private AddArchiveWizard aaw = null;
 		private ControlArchiveAddObject caao = null;
 		private ControlArchiveAddPackage caap = null;
 		private ControlArchiveUnpackPackage caup = null;
@@ -1264,10 +1262,10 @@ namespace melroTia
 				splitEdit.Panel2.Controls.Clear();
 				tvObjects.Visible = true;
 				tsObjectView.Visible = true;
-				if (caltos != null)
+				if (caaos != null)
 				{
-					caltos.Dispose();
-					caltos = null;
+					caaos.Dispose();
+					caaos = null;
 				}
 				if (caaao != null)
 				{

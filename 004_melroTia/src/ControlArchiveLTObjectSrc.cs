@@ -174,7 +174,7 @@ namespace melroTia
 			parser = GetParser();
 			if (parser != null)
 			{
-				parser.Parse(code);
+				parser.Parse(this.code);
 				
 				//Read all the parser items
 				itemVal itemvals = new itemVal();

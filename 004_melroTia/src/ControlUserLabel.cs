@@ -17,10 +17,10 @@ public class ControlUserLabel :  myClient {
 
 	public delegate bool CheckButton_CallBackType(string Code);
 	private static bool changingTemplate = false;
-	private static Object changingTemplateLock = new Object();
-	private static Object templateChangedLock = new Object();
+	private static object changingTemplateLock = new object();
+	private static object templateChangedLock = new object();
 	private static bool templateChanged = false;
-	private static Object templateCodeLock = new Object();
+	private static object templateCodeLock = new object();
 	private static string templateCode = "";
 	private static string parserName = "";
 
@@ -828,13 +828,13 @@ public class ControlUserLabel :  myClient {
 					// Move y down
 					y += 30;
 				} else if (ab.GetType() == typeof(AutoLink)) {
-					AutoLink al = (AutoLink)ab;
+					AutoLink aLink = (AutoLink)ab;
 
 					bool got = false;
 
                                         Icon imgLink = new Icon(myConstants.folderImages + "chain.ico");
 
-					foreach (AutoInc ai in al.aic.list) {
+					foreach (AutoInc ai in aLink.aic.list) {
 						// Only the first member of a link gets controls, and the others follow it
 						// through the link code in TextLeave and btn_Click.
 						if (!got) {

@@ -4,8 +4,6 @@ using System.Collections;
 using System.Drawing;
 using newDB;
 using Common;
-using Common.Controls;
-using Common.Forms;
 using ObjectCollections;
 using ObjectEditors;
 using Object = ObjectCollections.Object;

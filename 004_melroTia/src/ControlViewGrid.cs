@@ -17,6 +17,14 @@ namespace melroTia {
         public const string VIEW_MODE_VIEW = "view";
         public const string VIEW_MODE_HISTORY = "history";
 
+        /// <summary>
+        /// Column ids (s&lt;id&gt;) of the data tables the grid filters on: the system item ids.
+        /// </summary>
+        public enum t_fields {
+            work_id = Item.SYSTEM_ITEM_ID,
+            user_name = Item.SYSTEM_ITEM_USER
+        }
+
         public sessionGrid session = null;
         public string filter = "";
         public string viewType = VIEW_TYPE_TREE;

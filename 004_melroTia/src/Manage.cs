@@ -54,7 +54,7 @@ namespace melroTia
 					current = crs;
 					return crs;
 				case CONTROL_VIEW:
-					ControlView cvs = new ControlView();
+					ControlViewGrid cvs = new ControlViewGrid();
 					current = cvs;
 					return cvs;
 				case CONTROL_VIEWGRID:

@@ -69,11 +69,11 @@ namespace melroTia
 					switch ( (MachineVersion) PrintMate.Version )
 					{
 						case MachineVersion.Colorflex :
-							if ( PrintMate.GetDateVersion(fileDate) == MachineVersion.Platinum )
+							if ( (MachineVersion)PrintMate.GetDateVersion(fileDate) == MachineVersion.Platinum )
 								sMessage = "Possible error: The PMSYS hex file appears to be for a later PrintMate model.\n\nContinue?";
 							break;
 						case MachineVersion.Platinum :
-							if ( PrintMate.GetDateVersion(fileDate) == MachineVersion.Colorflex )
+							if ( (MachineVersion)PrintMate.GetDateVersion(fileDate) == MachineVersion.Colorflex )
 								sMessage = "Possible error: The PMSYS hex file appears to be for an earlier PrintMate model.\n\nContinue?";
 							break;
 					}
@@ -268,7 +268,7 @@ namespace melroTia
 
 			// Colorflex machines take the newest file from group 0; every other model takes group
 			// 1. With no match the result is an empty string.
-			if((PrintMate.Version == MachineVersion.Colorflex))
+			if(((MachineVersion)PrintMate.Version == MachineVersion.Colorflex))
 			{
 				systemFile = preColorFile;
 			}
@@ -324,7 +324,7 @@ namespace melroTia
 				}
 			}
 
-			if((PrintMate.Version == MachineVersion.Colorflex))
+			if(((MachineVersion)PrintMate.Version == MachineVersion.Colorflex))
 			{
 				systemFile = preColorFile;
 			}

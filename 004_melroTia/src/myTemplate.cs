@@ -3,7 +3,6 @@ using ObjectCollections;
 using ObjectEditors;
 using CommonDB;
 using newDB;
-using pdfvnet;
 
 namespace melroTia
 {

@@ -251,6 +251,97 @@ namespace newDB
 			return result;
 		}
 
+		public override bool GetLong(int index, ref Int64 val)
+		{
+			bool result = false;
+			errorString = "";
+			if(!sqlRead.IsClosed)
+			{
+				try
+				{
+					val = sqlRead.GetInt64(index);
+					result = true;
+				}
+				catch(Exception ex)
+				{
+					errorString = ex.ToString();
+					result = false;
+				}
+			}
+			else errorString = "GetLong - Reader is closed";
+			return result;
+		}
+
+		/// <summary>
+		/// As SQLDB: the connection stays open for the whole transaction and every TransactAdd
+		/// reuses the one command, which carries the transaction as OleDb requires.
+		/// TransactionCommit releases them.
+		/// </summary>
+		public override bool TransactStart()
+		{
+			sqlConn = new OleDbConnection();
+			sqlConn.ConnectionString = cia.GetConnectString();
+			try
+			{
+				sqlConn.Open();
+			}
+			catch(Exception ex)
+			{
+				errorString = ex.ToString();
+				return false;
+			}
+			sqlComm = new OleDbCommand();
+			sqlTrans = sqlConn.BeginTransaction();
+			sqlComm.Connection = sqlConn;
+			sqlComm.Transaction = sqlTrans;
+
+			return true;
+		}
+
+		public override bool TransactAdd(string sql)
+		{
+			if(sqlComm != null)
+			{
+				try
+				{
+					sqlComm.CommandText = sql;
+					sqlComm.ExecuteNonQuery();
+				}
+				catch(Exception ex)
+				{
+					errorString = ex.ToString();
+					return false;
+				}
+			}
+			return true;
+		}
+
+		public override bool TransactionCommit()
+		{
+			errorString = "";
+			bool result = false;
+
+			if(sqlTrans != null)
+			{
+				try
+				{
+					sqlTrans.Commit();
+					result = true;
+				}
+				catch(Exception ex)
+				{
+					sqlTrans.Rollback();
+					errorString = ex.ToString();
+					result = false;
+				}
+				finally
+				{
+					Close();
+				}
+			}
+			return result;
+		}
+
 		public override int GetRecord(object[] o)
 		{
 			return (sqlRead.GetValues(o));

@@ -12,5 +12,17 @@ namespace newDB
 		{
 			tableType = "archive";
 		}
+
+		/// <summary>
+		/// Column numbers of an archive record: the same columns as tableData.fields.
+		/// </summary>
+		public enum fields
+		{
+			id = (int)tableData.fields.id,
+			Object = (int)tableData.fields.Object,
+			Type = (int)tableData.fields.Type,
+			Additional = (int)tableData.fields.Additional,
+			Parent = (int)tableData.fields.Parent
+		}
 	}
 }

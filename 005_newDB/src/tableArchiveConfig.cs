@@ -13,5 +13,13 @@ namespace newDB
 		{
 			tableType = "archiveConfig";
 		}
+
+		/// <summary>
+		/// Column numbers of an archive config record; _id is the record id, s0.
+		/// </summary>
+		public enum fields
+		{
+			_id = (int)tableData.fields.id
+		}
 	}
 }

@@ -56,7 +56,7 @@ namespace ObjectCollections
             StartChar = Enum.GetName(typeof(Neodynamic.WinControls.BarcodeProfessional.CodabarStartStopChar), CodabarStartStopChar.A);
             StopChar = Enum.GetName(typeof(Neodynamic.WinControls.BarcodeProfessional.CodabarStartStopChar), CodabarStartStopChar.B);
             BarHeight = 0.2F;
-            BarRatio = 2F;
+            BarRatio = 2;
             BarWidth = 0.007F;
             DisplayCode = false;
         }

@@ -16,7 +16,7 @@ namespace ObjectCollections
 			{
 				// The stored value is parsed as a short, so a missing or non-numeric entry throws;
 				// any nonzero value counts as present.
-				if(short.Parse(PrintMate.properties.GetVal(((byte)PrintMateProperties.PROP_COLLECTION_PRESENT).ToString()))==0) return false;
+				if(short.Parse(PrintMate.properties.GetVal(((byte)Command.PROP_COLLECTION_PRESENT).ToString()))==0) return false;
 				else return true;
 			}
 			set
@@ -25,13 +25,13 @@ namespace ObjectCollections
 				// device with SetProperty.
 				if(value)
 				{
-					PrintMate.properties.SetVal(((byte)PrintMateProperties.PROP_COLLECTION_PRESENT).ToString(),"1");
-					PrintMate.SetProperty((byte)PrintMateProperties.PROP_COLLECTION_PRESENT,1);
+					PrintMate.properties.SetVal(((byte)Command.PROP_COLLECTION_PRESENT).ToString(),"1");
+					PrintMate.SetProperty((byte)Command.PROP_COLLECTION_PRESENT,1);
 				}
 				else
 				{
-					PrintMate.properties.SetVal(((byte)PrintMateProperties.PROP_COLLECTION_PRESENT).ToString(),"0");
-					PrintMate.SetProperty((byte)PrintMateProperties.PROP_COLLECTION_PRESENT,0);
+					PrintMate.properties.SetVal(((byte)Command.PROP_COLLECTION_PRESENT).ToString(),"0");
+					PrintMate.SetProperty((byte)Command.PROP_COLLECTION_PRESENT,0);
 				}
 				
 
@@ -45,12 +45,12 @@ namespace ObjectCollections
 			{
 				// Values are kept as strings keyed by the property number; reading parses them
 				// back and throws on bad text.
-				return short.Parse(PrintMate.properties.GetVal(((byte)PrintMateProperties.PROP_RACK1_OFFSET).ToString()));
+				return short.Parse(PrintMate.properties.GetVal(((byte)Command.PROP_RACK1_OFFSET).ToString()));
 			}
 			set
 			{
 				// Only the local store is updated; nothing is sent to the device here.
-				PrintMate.properties.SetVal(((byte)PrintMateProperties.PROP_RACK1_OFFSET).ToString(),value.ToString());
+				PrintMate.properties.SetVal(((byte)Command.PROP_RACK1_OFFSET).ToString(),value.ToString());
 			}
 		}
 		[DisplayName("Rack2 Offset")]
@@ -59,11 +59,11 @@ namespace ObjectCollections
 		{
 			get
 			{
-				return short.Parse(PrintMate.properties.GetVal(((byte)PrintMateProperties.PROP_RACK2_OFFSET).ToString()));
+				return short.Parse(PrintMate.properties.GetVal(((byte)Command.PROP_RACK2_OFFSET).ToString()));
 			}
 			set
 			{
-				PrintMate.properties.SetVal(((byte)PrintMateProperties.PROP_RACK2_OFFSET).ToString(),value.ToString());
+				PrintMate.properties.SetVal(((byte)Command.PROP_RACK2_OFFSET).ToString(),value.ToString());
 			}
 		}
 		#endregion
@@ -76,7 +76,7 @@ namespace ObjectCollections
 		{
 			get
 			{
-				string val=PrintMate.properties.GetVal(((byte)PrintMateProperties.PROP_CLAMP_MODE).ToString());
+				string val=PrintMate.properties.GetVal(((byte)Command.PROP_CLAMP_MODE).ToString());
 				// Stored codes other than "0" and "1" are shown as an empty string.
 				switch(val)
 				{
@@ -94,10 +94,10 @@ namespace ObjectCollections
 				switch(value)
 				{
 					case PROP_CLAMP_MODE_NORMAL:
-						PrintMate.properties.SetVal(((byte)PrintMateProperties.PROP_CLAMP_MODE).ToString(),"0");
+						PrintMate.properties.SetVal(((byte)Command.PROP_CLAMP_MODE).ToString(),"0");
 						break;
 					case PROP_CLAMP_MODE_SECURESETTE:
-						PrintMate.properties.SetVal(((byte)PrintMateProperties.PROP_CLAMP_MODE).ToString(),"1");
+						PrintMate.properties.SetVal(((byte)Command.PROP_CLAMP_MODE).ToString(),"1");
 						break;
 				}
 			}

@@ -116,7 +116,7 @@ namespace ObjectCollections
         /// Code is read and written under a lock so a monitoring thread and the UI see a whole
         /// value.
         /// </summary>
-        private Object codeLock = new Object();
+        private object codeLock = new object();
         private string code = "";
         public virtual string Code
         {

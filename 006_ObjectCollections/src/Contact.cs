@@ -14,7 +14,7 @@ namespace ObjectCollections
 	/// </summary>
 	[RefreshProperties(RefreshProperties.All)]
 	[TypeConverter(typeof(ExpandableObjectConverter))]
-	public class ContactCollection : Common.myCollectionBase
+	public class ContactCollection : myCollectionBase
 	{
 		public Contact this[int index] 
 		{ 
@@ -147,7 +147,7 @@ namespace ObjectCollections
 		///	Details of someone to contact.
 		/// </summary>
 	[TypeConverter(typeof(ExpandableObjectConverter))] 
-    public class Contact : Common.myObjectBase
+    public class Contact : myObjectBase
     {
 		/// <summary>
 		/// Number of names that GetAllItemNames returns. Type is not among them, so adding a

@@ -123,14 +123,14 @@ namespace ObjectCollections
 			if (!update)
 			{
 				//test for newer file
-				if (!tableConfig.HasChanged(newDB.ConfigTable.ID_FUNCTIONS,File.GetCreationTime(XMLFile).Ticks,ref update))
+				if (!tableConfig.HasChanged(newDB.tableConfig.DATA_TYPE_FUNCTION,File.GetCreationTime(XMLFile).Ticks,ref update))
 					return false;
 			}
 
 			if (update)
 			{
 				string xml = "";
-				if (tableConfig.GetData(ConfigTable.ID_FUNCTIONS,ref xml))
+				if (tableConfig.GetData(tableConfig.DATA_TYPE_FUNCTION,ref xml))
 				{
 					// ASCII encoding writes any non-ASCII character as '?'.
 					System.Text.ASCIIEncoding ae = new System.Text.ASCIIEncoding();
@@ -174,7 +174,7 @@ namespace ObjectCollections
 			// The local file is saved first, and for talverio the same XML is then stored in the
 			// config table.
 			if (Version.Vers == "talverio")
-				tableConfig.SetData(ConfigTable.ID_FUNCTIONS,xd.OuterXml);
+				tableConfig.SetData(tableConfig.DATA_TYPE_FUNCTION,xd.OuterXml);
 		}
 
 		static public void LoadAll()

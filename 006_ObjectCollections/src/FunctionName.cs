@@ -1,8 +1,6 @@
 using System.ComponentModel;
 
-using Printing;
 using Common;
-using GLOBALTYPES;
 using newDB;
 
 namespace ObjectCollections

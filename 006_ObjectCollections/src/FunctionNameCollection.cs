@@ -1,7 +1,5 @@
 using System;
 using System.ComponentModel;
-using Printing;
-using GLOBALTYPES;
 using newDB;
 
 namespace ObjectCollections

@@ -309,14 +309,14 @@ namespace ObjectCollections
             bool bHasChanged = force;
             if(!bHasChanged)
             {
-                bool hasChanged = newDB.tableConfig.HasChanged(ObjectCollections.ConfigEnums.general, File.GetCreationTime(XMLFile).Ticks, ref bHasChanged);
+                bool hasChanged = newDB.tableConfig.HasChanged(newDB.tableConfig.DATA_TYPE_GENERAL, File.GetCreationTime(XMLFile).Ticks, ref bHasChanged);
                 if(!hasChanged) return false;
             }
 
             if(bHasChanged)
             {
                 string strData = "";
-                if (newDB.tableConfig.GetData(ObjectCollections.ConfigEnums.general, ref strData))
+                if (newDB.tableConfig.GetData(newDB.tableConfig.DATA_TYPE_GENERAL, ref strData))
                 {
                     ASCIIEncoding asen = new ASCIIEncoding();
                     File.WriteAllBytes(XMLSyncFile, asen.GetBytes(strData));
@@ -349,7 +349,7 @@ namespace ObjectCollections
 			ToXML(ref xd, ref xe);
 			xd.Save(XMLFile);
             if (Version.Vers == Version.VERSION_TALVERIO)
-                newDB.tableConfig.SetData(ConfigEnums.general, xd.OuterXml);
+                newDB.tableConfig.SetData(tableConfig.DATA_TYPE_GENERAL, xd.OuterXml);
 		}
 		
 		public static void LoadAll()

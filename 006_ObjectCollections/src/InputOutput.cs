@@ -69,7 +69,7 @@ namespace ObjectCollections
         /// </summary>
         int parserID = -1;
 
-        public Object runningLock = new Object();
+        public object runningLock = new object();
         /// <summary>
         /// running is read and written under runningLock; Start and Stop only flip this flag.
         /// </summary>
@@ -212,7 +212,7 @@ namespace ObjectCollections
         /// This flag is static, so it is shared by all cache directories.
         /// </summary>
         static bool cacheRunning = false;
-        static Object cacheRunningLock = new Object();
+        static object cacheRunningLock = new object();
         
         public static void SetCacheRunning(bool running)
         {

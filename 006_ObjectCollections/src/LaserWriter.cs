@@ -12,7 +12,7 @@ namespace ObjectCollections
     {
         public static ArrayList laserQue = new ArrayList();// keep track of records sent to laserwriter
         public static myDataGrid print = null;// so we can get print records to send to laserwriter
-        public static Object printLock = null;
+        public static object printLock = null;
         /// <summary>
         /// Returns the first device of type "SlideLaserwriter", or null if none is configured.
         /// </summary>

@@ -5,7 +5,7 @@ namespace ObjectCollections
 	/// <summary>
 	/// A collection of plain objects.
 	/// </summary>
-	public class ObjectCollection : Common.myCollectionBase
+	public class ObjectCollection : myCollectionBase
 	{
 		public ObjectCollection()
 		{

@@ -1,6 +1,5 @@
 using System;
 using Siberix.Utils;
-using Siberix.ReportWriter;
 
 // These classes store the data associated with the UI files.  
 // The program is split between the UI display portion and the

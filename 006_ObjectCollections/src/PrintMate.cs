@@ -28,6 +28,10 @@ namespace ObjectCollections
         public const int PM_OK = 1;
         public const int PM_OFFLINE = 2;
 
+        // Rack (collection) command codes and the rack-type property id, cast to byte by callers.
+        public enum commands : byte { PMC_ScrollRack = Common.Command.CMD_INDEX_COLLECTION, PMC_RackEjectLoad = Common.Command.CMD_EJECT_COLLECTION }
+        public enum object_record : byte { PMOR_RackType = Common.Command.PROP_COLLECTION_PRESENT }
+
         /// <summary>
         /// Cached hardware generation. It stays VERSION_UNKNOWN until the Version getter manages to
         /// read the firmware version, and until then downloadProperties and uploadProperties treat
@@ -52,9 +56,9 @@ namespace ObjectCollections
 		/// at the start of every doSearch run.
 		/// </summary>
 		public static bool foundPort = false;
-		public static Object foundPortLock = new Object();
+		public static object foundPortLock = new object();
 		public static bool quiet = false;
-		public static Object searchingLock = new Object();
+		public static object searchingLock = new object();
 		public static bool searching = false;
 		private static System.Threading.Thread threadPause = null;
 

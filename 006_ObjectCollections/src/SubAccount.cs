@@ -1,6 +1,5 @@
 using System.Xml;
 using System.ComponentModel;
-using Printing;
 using newDB;
 
 namespace ObjectCollections

@@ -1,5 +1,4 @@
 using System;
-using Printing;
 using newDB;
 
 namespace ObjectCollections

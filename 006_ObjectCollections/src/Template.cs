@@ -718,13 +718,13 @@ namespace ObjectCollections
             bool sync = force;
 
             if (!sync)
-                if (!newDB.tableConfig.HasChanged((int)TableId.templates, File.GetCreationTime(XMLFile).Ticks, ref sync))
+                if (!newDB.tableConfig.HasChanged(newDB.tableConfig.DATA_TYPE_TEMPLATE, File.GetCreationTime(XMLFile).Ticks, ref sync))
                     return false;
 
             if (sync)
             {
                 string config = "";
-                if (newDB.tableConfig.GetData((int)TableId.templates, ref config))
+                if (newDB.tableConfig.GetData(newDB.tableConfig.DATA_TYPE_TEMPLATE, ref config))
                 {
                     // ASCII encoding turns any non-ASCII character in the stored config into '?',
                     // so template text outside ASCII does not survive this sync.
@@ -773,7 +773,7 @@ namespace ObjectCollections
             xd.Save(XMLFile);
 
             if (Version.Vers == "talverio")
-            newDB.tableConfig.SetData((int)TableId.templates, xd.OuterXml);
+            newDB.tableConfig.SetData(newDB.tableConfig.DATA_TYPE_TEMPLATE, xd.OuterXml);
             
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 
-using Printing;
 using Common;
 using newDB;
 

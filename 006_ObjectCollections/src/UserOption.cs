@@ -1,7 +1,6 @@
 using System.Xml;
 using Common;
 
-using Printing;
 
 namespace ObjectCollections
 {

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Xml;
 using System.Windows.Forms;
 using System.Management;
+using Common;
 using Neodynamic.WinControls.BarcodeProfessional;
 
 namespace ObjectCollections

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using newDB;
 using Common;
-using IDAutomation.NET;
 using Siberix.Report; 
 
 namespace ObjectCollections
@@ -701,7 +700,7 @@ namespace ObjectCollections
             float dX = 0.0f;
             float dY = 0.0f;
             
-            Report report = new Report();
+            Siberix.Report.Report report = new Siberix.Report.Report();
             Siberix.Report.Section.ISection section = report.AddSection();
             Siberix.Report.Section.IPage page = section.AddPage(new PageSize(Siberix.Utils.Converter.MillimetersToPoints(this.width_mm) + dX, Siberix.Utils.Converter.MillimetersToPoints(this.height_mm) + dY));
             page.Spacings.All = 0.0f;

@@ -15,7 +15,7 @@ namespace ObjectCollections
 		public ProgressBar pb=new ProgressBar();
 		public StatusBarPanel p0=new StatusBarPanel(),p1=new StatusBarPanel(),p2=new StatusBarPanel(),p3=new StatusBarPanel();
 		public ArrayList oldText=new ArrayList();
-		public Object locker=new Object();
+		public object locker=new object();
 
 		public Icon icoTalveRioNotConnected=new Icon(myConstants.folderImages+"redLight.ico");
 		public Icon icoTalveRioConnecting=new Icon(myConstants.folderImages+"orangeLight.ico");

@@ -44,16 +44,16 @@ namespace ObjectCollections
         /// never nested, and in the order session, print, printed, deleted, except threadLoad,
         /// which loads deleted first and session last.
         /// </summary>
-        public Object sessionLock = new Object();
+        public object sessionLock = new object();
 
         public myDataGrid print = null;
-        public Object printLock = new Object();
+        public object printLock = new object();
 
         public myDataGrid printed = null;
-        public Object printedLock = new Object();
+        public object printedLock = new object();
 
         public myDataGrid deleted = null;
-        public Object deletedLock = new Object();
+        public object deletedLock = new object();
         private bool collectionPresent = false;
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace ObjectCollections
         /// synchronised.
         /// </summary>
         public bool inPrintLock = false;
-        private Object printingLock = new Object();
+        private object printingLock = new object();
         private bool printing = false;
         
         /// <summary>
@@ -182,7 +182,7 @@ namespace ObjectCollections
         private myDataGrid mdgPrint;
         private myDataGrid mdgPrinted;
         private myDataGrid mdgDeleted;
-        public Object quantityLock = new Object();
+        public object quantityLock = new object();
         private System.ComponentModel.IContainer components = null;
         
         /// <summary>
@@ -1057,7 +1057,7 @@ namespace ObjectCollections
         /// Records on Session, Print or Printed are moved to Deleted; on Deleted they are removed
         /// for good. Each step passes save false, and each touched queue is saved once at the end.
         /// </summary>
-        private void threadGridRemove(Object _selected)
+        private void threadGridRemove(object _selected)
         {
             ArrayList selected = (ArrayList)_selected;
             int tab = GetCurrentTab();

@@ -182,8 +182,8 @@ namespace ObjectEditors
                             // Preset to 0, then checked against DEVICE_OK once the command
                             // returns. Any other value is shown to the user as the error code.
                             returnByte = 0;
-                            PrintMate.SendCommandReturnByte((byte)myConstants.cmd.MOVETO_TRANSIT, 1000, ref returnByte);
-                            if (returnByte != myConstants.DEVICE_OK)
+                            PrintMate.SendCommandReturnByte(Common.Command.CMD_MOVE_TO_TRANSIT, 1000, ref returnByte);
+                            if (returnByte != Common.Command.STATUS_OK)
                             {
                                 textString = "PrintMate error [" + returnByte.ToString() + "]. Operation failed!";
                                 MessageBox.Show(textString, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);

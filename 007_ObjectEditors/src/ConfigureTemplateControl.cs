@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Collections;
 using ObjectCollections;
+using Size = System.Drawing.Size;
 
 namespace ObjectEditors
 {

@@ -1,0 +1,27 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+
+namespace ObjectCollections
+{
+	/// <summary>
+	/// Limits the property grid to the names of the Codabar start/stop character enum, with no free text.
+	/// </summary>
+	class CodabarStartStopTypeConverter : StringConverter
+	{
+		public override bool GetStandardValuesSupported(ITypeDescriptorContext context)
+		{
+			return true;
+		}
+
+		public override bool GetStandardValuesExclusive(ITypeDescriptorContext context)
+		{
+			return true;
+		}
+
+		public override TypeConverter.StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
+		{
+			return new TypeConverter.StandardValuesCollection(Enum.GetNames(typeof(Neodynamic.WinControls.BarcodeProfessional.CodabarStartStopChar)));
+		}
+	}
+}

@@ -1,0 +1,210 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml;
+using Common;
+using melroTia;
+using newDB;
+using ObjectCollections;
+using Xunit;
+
+// The screens below work on the program's shared static state (item, template and function lists,
+// the current station, the database connection), as do other parts' tests: run the tests one at a
+// time so no two of them change that state together.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+	/// <summary>
+	/// melroTia's operator screens as the program joins them: the label screen filling the Session
+	/// queue, the parser inputs of the verify screen, and packages on the archive screen.
+	/// </summary>
+	[Collection("ObjectCollections static lists")]
+	public class MelroTiaTests
+	{
+		// The program's images (data/Images), needed by Moniter's status icons before its first use.
+		public MelroTiaTests()
+		{
+			myConstants.folderImages = Path.Combine(Root, "data", "Images") + "/";
+		}
+
+		static string Root
+		{
+			get
+			{
+				string dir = AppDomain.CurrentDomain.BaseDirectory;
+				while (!File.Exists(Path.Combine(dir, "LabWriter.slnx"))) dir = Path.GetDirectoryName(dir.TrimEnd('/'));
+				return dir;
+			}
+		}
+
+		static string TempDir(string name)
+		{
+			string dir = Path.Combine(Path.GetTempPath(), name + Guid.NewGuid().ToString("N")) + "/";
+			Directory.CreateDirectory(dir);
+			return dir;
+		}
+
+		// The developer start-up (syriRix): the starter configuration of data/Config is loaded, the
+		// station and its sub-account are chosen and the operator is logged on to the function.
+		static void StartUp(string function)
+		{
+			string cfg = TempDir("mtConfig");
+			foreach (string f in Directory.GetFiles(Path.Combine(Root, "data", "Config")))
+				File.Copy(f, cfg + Path.GetFileName(f));
+			myConstants.folderConfig = cfg;
+			myConstants.folderQueues = TempDir("mtQueues");
+
+			myObjectBase.LoadLocalInfo();
+			Moniter.LoadAll();
+			Account.LoadAll();
+			Moniter.thisMoniter = (Moniter)Moniter.list.FromID(myObjectBase.moniterID);
+			Account.thisSubAccount = (SubAccount)Account.thisAccount.subAccounts.FromID(Moniter.thisMoniter.subAccountID);
+			GeneralProperties.LoadAll();
+			Item.LoadAll();
+			Parser.LoadAll();
+			Template.LoadAll();
+			FunctionBase.LoadAll();
+			Moniter.thisMoniter.loggedInUsername = "operator";
+			FunctionBase.currentFunction = (FunctionBase)FunctionBase.list.FromName(function);
+		}
+
+		// J7: the operator fills the label form and presses Add; the label screen puts one row per
+		// label in the device's Session queue, carrying the record's Template and TimeStamp.
+		[Fact]
+		public void AddOnTheLabelScreenPutsARowInTheSessionQueue()
+		{
+			StartUp("Labels");
+			Manage.InitToolBar(new ToolStrip());
+			Form form = new Form();
+			ControlMultiLabel screen = (ControlMultiLabel)Manage.GetFunctionScreen(Manage.CONTROL_MULTILABEL);
+			form.Controls.Add(screen);
+			try
+			{
+				screen.Init();
+				ControlUserLabel label = screen.GetCurrentUserControl();
+				Assert.NotNull(label);
+				// The operator picks the hopper and outlet (nothing is chosen before a first save) and
+				// types the case number.
+				((ComboBox)label.GetControl("Hopper")).SelectedIndex = 0;
+				((ComboBox)label.GetControl("Outlet")).SelectedIndex = 0;
+				label.GetControl("CaseNo").Text = "H12-3456";
+				Item.SetValue("CaseNo", "H12-3456");
+
+				DateTime before = DateTime.Now.AddSeconds(-1);
+				label.doAdd();
+
+				// The grid shows the record's TimeStamp ticks as a date and time.
+				itemVal row = ControlMultiLabel.GetBottomRecord(ControlUserLabel.TAB_SESSION);
+				Assert.NotNull(row);
+				Assert.Equal("Case label", row.GetVal("Template"));
+				Assert.InRange(DateTime.Parse(row.GetVal("TimeStamp")), before, DateTime.Now);
+				Assert.Equal("H12-3456", row.GetVal("CaseNo").TrimEnd());
+				Assert.Equal("Hopper1", row.GetVal("Hopper"));
+			}
+			finally
+			{
+				screen.CloseControl();
+				form.Dispose();
+			}
+		}
+
+		// J20: a scanned code parsed by the function's parser is shown in the verify screen's
+		// parser inputs, one read-only box per item holding the parsed value.
+		[Fact]
+		public void ParserClientShowsTheParsedItems()
+		{
+			Item.list.Clear();
+			foreach (string name in new string[] { "Case", "Block" })
+			{
+				Item item = new Item();
+				item.Name = name;
+				item.id = 20 + Item.list.Count;
+				Item.list.Add(item);
+			}
+			XmlDocument xd = new XmlDocument();
+			xd.LoadXml("<parser><name>Case scan</name><id>0</id><processor><value></value><type>Code</type>" +
+				"<processor><fieldIndex>0</fieldIndex><delimiter>,</delimiter><type>Delimited</type><processor><item>20</item><type>SetItem</type></processor></processor>" +
+				"<processor><fieldIndex>1</fieldIndex><delimiter>,</delimiter><type>Delimited</type><processor><item>21</item><type>SetItem</type></processor></processor>" +
+				"</processor></parser>");
+			Parser parser = new Parser();
+			parser.FromXML(xd.DocumentElement);
+			Parser.list.Clear();
+			Parser.list.Add(parser);
+			Assert.True(parser.Parse("H12,A1"));
+
+			Function function = new Function();
+			function.defaultParser = "Case scan";
+			Panel pnl = new Panel();
+			myParserClient client = new myParserClient(pnl, function);
+
+			TextBox box = (TextBox)client.GetControl("Block");
+			Assert.Equal("A1", box.Text);
+			Assert.True(box.ReadOnly);
+			Assert.Equal("H12", client.GetControl("Case").Text);
+		}
+
+		static ArrayList Rows(table t, string parent)
+		{
+			return t.GetFilteredObjects(string.Format("s{0} = '{1}'", Func.ArchiveParent, parent));
+		}
+
+		// J25: a package made on Goods Out takes the scanned objects out of work in progress and
+		// files them in the package; unpacking it at Goods In files them there.
+		[Fact]
+		public void PackageCreatedAndUnpackedMovesItsObjectsBetweenArchiveNodes()
+		{
+			ConnectionInfoAccess cia = new ConnectionInfoAccess();
+			cia.dbPath = TempDir("mtArchive") + "lab.mdb";
+			Assert.True(cia.CreateDatabase());
+			ConnectionInfo.connectionSystem = cia;
+			ConnectionInfo.connectionData = cia;
+			AccessDB db = new AccessDB(Database.TYPE_SYSTEM);
+			foreach (string t in new string[] { "info", "data", "dataFull", "archive", "archiveConfig" })
+				Assert.True(db.CreateTable(t), db.errorString);
+
+			Account.thisSubAccount = new SubAccount();
+			Account.thisSubAccount.Name = "Main";
+			FunctionBase.list.Clear();
+			foreach (string id in new string[] { "B1", "B2" })
+			{
+				itemVal r = new itemVal();
+				r.Add(Func.id, id);
+				r.Add(Func.ItemType, "Block");
+				r.Add(Func.AttachmentDesc, "-1");
+				Assert.True(new tableData().AddRecord(r, id));
+			}
+
+			ControlArchiveAddPackage caap = new ControlArchiveAddPackage();
+			caap.CreatePackage("MAI202600001", "Main_GoodsOut");
+			caap.NewCode("B1");
+			caap.NewCode("B2");
+			caap.SavePackage();
+
+			Assert.Single(Rows(new tableArchiveConfig(), "Main_GoodsOut"));
+			Assert.Equal(2, Rows(new tableArchive(), "MAI202600001").Count);
+			Assert.Empty(new tableData().GetFilteredObjects("s0 = 'B1'"));
+
+			ControlArchiveUnpackPackage caup = new ControlArchiveUnpackPackage();
+			caup.packageGoodsInNode = new TreeNode("Goods In");
+			caup.packageGoodsInNode.Name = "Main_GoodsIn";
+			TreeNode package = new TreeNode("MAI202600001");
+			package.Name = "MAI202600001";
+			caup.InsertPackage(package);
+			Assert.Equal(2, package.Nodes.Count);
+
+			ToolStripButton unpack = (ToolStripButton)typeof(ControlArchiveUnpackPackage)
+				.GetField("tsbUnpack", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(caup);
+			TreeNode first = package.Nodes[0];
+			first.TreeView.SelectedNode = first;
+			unpack.PerformClick();
+
+			ArrayList goodsIn = Rows(new tableArchive(), "Main_GoodsIn");
+			Assert.Single(goodsIn);
+			Assert.Equal(first.Name, ((itemVal)goodsIn[0]).GetVal(Func.id.ToString()));
+			Assert.Single(Rows(new tableArchive(), "MAI202600001"));
+		}
+	}
+}
