@@ -884,7 +884,9 @@ namespace SyriRix
             melroTia.Manage.InitToolBar(tsMain);
             Moniter.tsMain = this.tsMain;
 
-            Control.CheckForIllegalCrossThreadCalls = true;
+            // Not under Mono: there the check also stops the message boxes the PrintMate search thread
+            // shows (PrintMate.doSearch), which Windows allows, and ends the program.
+            Control.CheckForIllegalCrossThreadCalls = Type.GetType("Mono.Runtime") == null;
 
             if (Version.Vers == "unknown")
             {

@@ -99,6 +99,7 @@ namespace ObjectCollections
 
                     if (rec != null)
                     {
+                        rec.SetVal("TimeStamp", time.Ticks.ToString()); // the grid gives the date as text; SendRecord reads ticks
                         SendRecord(rec);
                     }
                     // The key is queued even when no record was found. It is not tried again until

@@ -491,7 +491,8 @@ namespace ObjectCollections
 
 		public void SelectAll()
 		{
-			dgv.SelectAll();
+			// Mono's SelectAll selects only the cells; the queue moves read SelectedRows.
+			foreach (DataGridViewRow row in dgv.Rows) row.Selected = true;
 		}
 
 		public ArrayList GetSelectedRows()

@@ -824,6 +824,7 @@ namespace ObjectCollections
             }
             set
             {
+                if (this.InvokeRequired) { this.Invoke(new MethodInvoker(delegate { CollectionPresent = value; })); return; } // set from the start-up thread (syriRix.doStartMonitoring)
                 this.collectionPresent = value;
                 int i = 0;
                 // Buttons up to and including sepLast are fixed; everything after it is added per

@@ -71,6 +71,7 @@ namespace ObjectEditors
 		private static ToolStripButton NewButton(string buttonText, string iconPath)
 		{
 			ToolStripButton tsb = new ToolStripButton(buttonText);
+			tsb.Tag = iconPath;	// the image path: ControlUserLabel.ToggleAutoAdd/ToggleAutoPrint read it to swap on/off
 			tsb.TextImageRelation = TextImageRelation.ImageAboveText;
 			tsb.ImageScaling = ToolStripItemImageScaling.None;
 			if (iconPath != "")

@@ -1,0 +1,260 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
+using Common;
+using melroTia;
+using ObjectCollections;
+using Xunit;
+
+namespace Tests
+{
+	// The print jobs as the program joins them. The PrintMate is the stand-in (stubs/printmate) on a
+	// socat pty pair; the test host needs LD_PRELOAD=stubs/ptyfix/libptyfix.so to open a pty.
+	[Collection("ObjectCollections static lists")]
+	public class DevicePrintTests
+	{
+		public DevicePrintTests()
+		{
+			myConstants.folderImages = Path.Combine(Root, "data", "Images") + "/";
+		}
+
+		static string Root
+		{
+			get { string dir = AppDomain.CurrentDomain.BaseDirectory; while (!File.Exists(dir + "/LabWriter.slnx")) dir = Path.GetDirectoryName(dir.TrimEnd('/')); return dir; }
+		}
+
+		static string TempDir(string name)
+		{
+			string dir = Path.Combine(Path.GetTempPath(), name + Guid.NewGuid().ToString("N")) + "/";
+			Directory.CreateDirectory(dir);
+			return dir;
+		}
+
+		// The developer start-up on a copy of the starter configuration: printMateXml goes into the
+		// station's PrintMate, devicesXml adds devices and templatesXml templates.
+		static void StartUp(string printMateXml, string devicesXml, string templatesXml, bool printToScreen)
+		{
+			string cfg = TempDir("dpConfig");
+			foreach (string f in Directory.GetFiles(Path.Combine(Root, "data", "Config")))
+				File.Copy(f, cfg + Path.GetFileName(f));
+			string m = File.ReadAllText(cfg + "moniter.xml");
+			int i = m.IndexOf("</device>");
+			File.WriteAllText(cfg + "moniter.xml", m.Substring(0, i) + printMateXml + m.Substring(i).Replace("</moniter>", devicesXml + "</moniter>"));
+			File.WriteAllText(cfg + "templates.xml", File.ReadAllText(cfg + "templates.xml").Replace("</templates>", templatesXml + "</templates>"));
+			File.WriteAllText(cfg + "general.xml", File.ReadAllText(cfg + "general.xml").Replace("True</printToScreen>", printToScreen + "</printToScreen>"));
+			myConstants.folderConfig = cfg;
+			myConstants.folderQueues = TempDir("dpQueues");
+			PrintMate.device = null;
+			PrintMate.cp = null;
+
+			myObjectBase.LoadLocalInfo();
+			Moniter.LoadAll();
+			Account.LoadAll();
+			Moniter.thisMoniter = (Moniter)Moniter.list.FromID(myObjectBase.moniterID);
+			Account.thisSubAccount = (SubAccount)Account.thisAccount.subAccounts.FromID(Moniter.thisMoniter.subAccountID);
+			GeneralProperties.LoadAll();
+			Item.LoadAll();
+			Parser.LoadAll();
+			Template.LoadAll();
+			FunctionBase.LoadAll();
+			Moniter.thisMoniter.loggedInUsername = "operator";
+			FunctionBase.currentFunction = (FunctionBase)FunctionBase.list.FromName("Labels");
+		}
+
+		static Process Start(string file, string args)
+		{
+			return Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false });
+		}
+
+		static void Wait(Func<bool> done, int seconds)
+		{
+			DateTime end = DateTime.Now.AddSeconds(seconds);
+			while (!done() && DateTime.Now < end)
+			{
+				Application.DoEvents();
+				Thread.Sleep(20);
+			}
+		}
+
+		// The frames the PrintMate stand-in received: command, length, that many bytes.
+		static List<byte[]> Frames(string file)
+		{
+			byte[] b = File.ReadAllBytes(file);
+			List<byte[]> frames = new List<byte[]>();
+			for (int i = 0; i + 1 < b.Length; i += 2 + b[i + 1])
+				frames.Add(b.Skip(i).Take(2 + b[i + 1]).ToArray());
+			return frames;
+		}
+
+		// The operator's label screen on a station whose PrintMate is the stand-in on a pty pair.
+		static void WithPrintMate(Action<ControlMultiLabel, ToolStrip, string> job)
+		{
+			string dir = TempDir("dpPty");
+			Process socat = Start("socat", "pty,raw,echo=0,link=" + dir + "tty pty,raw,echo=0,link=" + dir + "peer");
+			Process standIn = null;
+			Form form = new Form();
+			ToolStrip toolBar = new ToolStrip();
+			ControlMultiLabel screen = null;
+			try
+			{
+				Wait(() => File.Exists(dir + "peer"), 5);
+				standIn = Start("python3", Root + "/stubs/printmate/printmate.py " + dir + "peer " + dir + "received.bin");
+				StartUp("<comPort><name>PM</name><id>0</id><direction>Out</direction><port>" + dir + "tty</port><baud>19200</baud></comPort>", "", "", false);
+				Manage.InitToolBar(toolBar);
+				screen = (ControlMultiLabel)Manage.GetFunctionScreen(Manage.CONTROL_MULTILABEL);
+				form.Controls.Add(screen);
+				screen.Init();
+				Assert.True(PrintMate.Open(), "the PrintMate port did not open (LD_PRELOAD=stubs/ptyfix/libptyfix.so?): " + PrintMate.cp.lastError);
+				PrintMate.Close();
+				job(screen, toolBar, dir + "received.bin");
+			}
+			finally
+			{
+				queues.SetPrinting(false);
+				if (screen != null) screen.CloseControl();
+				form.Dispose();
+				PrintMate.Close();
+				if (standIn != null) standIn.Kill();
+				socat.Kill();
+			}
+		}
+
+		// J11, J12: a label added with Auto Print on goes to the Print queue; Print sends it to the
+		// PrintMate (status, print start with hopper/next/outlet, 24 data blocks, print complete)
+		// and the row moves to Printed.
+		[Fact]
+		public void PrintSendsTheLabelToThePrintMateAndMovesTheRowToPrinted()
+		{
+			WithPrintMate((screen, toolBar, received) =>
+			{
+				ControlUserLabel label = screen.GetCurrentUserControl();
+				((ComboBox)label.GetControl("Hopper")).SelectedIndex = 0;
+				((ComboBox)label.GetControl("Outlet")).SelectedIndex = 0;
+				label.GetControl("CaseNo").Text = "H12-3456";
+				Item.SetValue("CaseNo", "H12-3456");
+				label.AutoPrint = true;
+				label.doAdd();
+				label.ButtonClicked(new ToolStripButton { Name = "A1Print" });
+				Wait(() => ControlMultiLabel.GetBottomRecord(ControlUserLabel.TAB_PRINT) == null && ControlMultiLabel.GetBottomRecord(ControlUserLabel.TAB_PRINTED) != null, 30);
+
+				itemVal row = ControlMultiLabel.GetBottomRecord(ControlUserLabel.TAB_PRINTED);
+				Assert.NotNull(row);
+				Assert.Equal("H12-3456", row.GetVal("CaseNo").TrimEnd());
+				Assert.Null(ControlMultiLabel.GetBottomRecord(ControlUserLabel.TAB_PRINT));
+
+				List<byte[]> frames = Frames(received);
+				int start = frames.FindLastIndex(f => f[0] == 0x15);
+				Assert.Equal(new byte[] { 0x27, 3, 0, 100, 0 }, frames[start + 1]);
+				List<byte[]> blocks = frames.Skip(start + 2).Take(24).ToList();
+				Assert.Equal(Enumerable.Range(0, 24), blocks.Select(f => f[0] == 0x10 && f[1] == 61 ? (int)f[2] : -1));
+				Assert.Equal(new byte[] { 0x26, 2, 0, 1 }, frames[start + 26]);
+			});
+		}
+
+		// J17: the stand-in reports a collection rack (property 96 = 1), so the toolbar offers the
+		// rack buttons, and Index 1 / Eject 2 send the rack commands.
+		[Fact]
+		public void RackButtonsSendIndexAndEjectToThePrintMate()
+		{
+			WithPrintMate((screen, toolBar, received) =>
+			{
+				Assert.Equal(4, new[] { "A1Index 1", "A1Index 2", "A1Eject 1", "A1Eject 2" }.Count(n => toolBar.Items.Find(n, true).Length == 1));
+				screen.ButtonClicked(new ToolStripButton { Name = "A1Index 1", Text = "Index 1" });
+				screen.ButtonClicked(new ToolStripButton { Name = "A1Eject 2", Text = "Eject 2" });
+				List<byte[]> frames = Frames(received);
+				Assert.Equal(new byte[] { 0x35, 1, 0 }, frames[frames.Count - 2]);
+				Assert.Equal(new byte[] { 0x37, 1, 1 }, frames[frames.Count - 1]);
+			});
+		}
+
+		// J13: the dongle check refuses before anything is drawn or sent, even when printing to the
+		// screen: the user is told, the print returns 1 (stop) and the printer gets no connection.
+		[Fact]
+		public void SlidemateIsRefusedWithoutTheDongle()
+		{
+			TcpListener printer = new TcpListener(IPAddress.Loopback, 0);
+			printer.Start();
+			int port = ((IPEndPoint)printer.LocalEndpoint).Port;
+			StartUp("", "<device><name>Slide1</name><id>1</id><type>SlideMate</type><TCPIP><machineIP>127.0.0.1</machineIP><port>" + port + "</port></TCPIP></device>",
+				"<template><name>Slide label</name><id>1</id><deviceType>SlideMate</deviceType></template>", true);
+			List<string> shown = new List<string>();
+			System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 200 };
+			closer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) { shown.Add(f.Text); f.Close(); } };
+			closer.Start();
+			itemVal record = new itemVal();
+			record.Add("Template", "Slide label");
+			record.Add("CaseNo", "S1");
+			int rc = ((Template)Template.list.FromName("Slide label")).doPrint(record, true);
+			closer.Stop();
+			Assert.Equal(1, rc);
+			Assert.Equal(new[] { "Error", "Error" }, shown);
+			Assert.False(printer.Pending());
+			printer.Stop();
+		}
+
+		// J14: a Cassette Microwriter without a port spools the Microwriter command to its "Out"
+		// cache directory: "$", the fields in order, the hopper, a carriage return.
+		[Fact]
+		public void CassetteMicrowriterSpoolsTheCommandToItsOutDirectory()
+		{
+			string spool = TempDir("dpSpool");
+			StartUp("", "<device><name>CW1</name><id>2</id><type>CassetteMicrowriter</type>" +
+				"<cacheDirectory><name>Spool</name><id>0</id><direction>Out</direction><path>" + spool.TrimEnd('/') + "</path></cacheDirectory>" +
+				"<hopper><name>Hopper1</name><id>0</id></hopper><hopper><name>Hopper2</name><id>1</id></hopper></device>",
+				"<template><name>Cassette</name><id>2</id><deviceType>CassetteMicrowriter</deviceType><field><name>CaseNo</name><id>0</id><itemID>40</itemID><fieldOrder>0</fieldOrder>" +
+				"<charLength>0</charLength><position>StartNewLine</position><fontSize>Big</fontSize></field></template>", false);
+			itemVal record = new itemVal();
+			record.Add("Template", "Cassette");
+			record.Add("Hopper", "Hopper2");
+			record.Add("CaseNo", "H12-3456");
+			Assert.Equal(0, ((Template)Template.list.FromName("Cassette")).doPrint(record, true));
+			string[] files = Directory.GetFiles(spool);
+			Assert.Single(files);
+			Assert.Equal("$#N#2H12-3456#H2\r" + Environment.NewLine, File.ReadAllText(files[0]));
+		}
+
+		// J15: Print on a Slide LaserWriter queue hands every row of the Print queue to the laser
+		// library at once, with the text fields and the hopper and outlet of the row's colour.
+		[Fact]
+		public void SlideLaserwriterQueueHandsItsRowsToTheLaserLibrary()
+		{
+			string records = TempDir("dpLaser") + "records.txt";
+			Environment.SetEnvironmentVariable("LASER_RECORDS_FILE", records);
+			StartUp("", "<device><name>LW1</name><id>3</id><type>SlideLaserwriter</type>" +
+				"<outlet><name>Outlet1</name><id>0</id></outlet><hopper><name>Hopper1</name><id>0</id></hopper></device>",
+				"<template><name>Slide</name><id>3</id><deviceType>SlideLaserwriter</deviceType><field><name>CaseNo</name><id>0</id><itemID>40</itemID>" +
+				"<font><family>Arial</family><size>8</size></font><locationx>15</locationx><locationy>10</locationy><width>130</width><height>14</height></field></template>", false);
+			queues q = new queues("LW1");
+			try
+			{
+				ControlMultiLabel.LoadQueue(q, (Template)Template.list.FromName("Slide"));
+				itemVal record = new itemVal();
+				record.Add("Template", "Slide");
+				record.Add("TimeStamp", new DateTime(2026, 1, 2, 3, 4, 5).Ticks.ToString());
+				record.Add("Hopper", "Hopper1");
+				record.Add("Outlet", "Outlet1");
+				record.Add("CaseNo", "S-77");
+				q.AddRecord(1, record);
+				q.Printing = true;
+				Wait(() => File.Exists(records), 10);
+				string[] lines = File.ReadAllLines(records);
+				Assert.StartsWith("record\tSlide\t", lines[0]);
+				Assert.Contains("2026-01-02 03:04:05", lines[0]);
+				Assert.Contains("hopper=0", lines[0]);
+				Assert.EndsWith("S-77", lines[1]);
+			}
+			finally
+			{
+				q.Printing = false;
+				q.Close();
+				Environment.SetEnvironmentVariable("LASER_RECORDS_FILE", null);
+			}
+		}
+	}
+}
