@@ -52,4 +52,4 @@ fi
 
 # 5. Start.
 cd "$BIN"
-exec env MONO_IOMAP=all "ProgramFiles(x86)=$PROGRAMFILES" LD_LIBRARY_PATH="$ROOT/stubs/dpwin32${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}" mono "$EXE" "$@"
+exec env MONO_IOMAP=all FONTCONFIG_FILE="${FONTCONFIG_FILE:-$ROOT/data/fonts.conf}" "ProgramFiles(x86)=$PROGRAMFILES" LD_LIBRARY_PATH="$ROOT/stubs/dpwin32${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}" mono "$EXE" "$@"
