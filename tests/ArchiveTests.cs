@@ -1,0 +1,157 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Common;
+using melroTia;
+using newDB;
+using ObjectCollections;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The Archive screen (J23, J24) as the operator's Archive function opens it, on the starter
+	/// configuration plus an Archive function, a "Slide scan" parser, the object type Slide, the
+	/// archive objects Site and Drawer, and a fresh Access (SQLite) database.
+	/// </summary>
+	[Collection("ObjectCollections static lists")]
+	public class ArchiveTests : IDisposable
+	{
+		Form form = new Form();
+		ControlArchive screen;
+
+		public ArchiveTests()
+		{
+			string root = AppDomain.CurrentDomain.BaseDirectory;
+			while (!File.Exists(Path.Combine(root, "LabWriter.slnx"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
+			myConstants.folderImages = Path.Combine(root, "data", "Images") + "/";
+			string dir = Path.Combine(Path.GetTempPath(), "archive" + Guid.NewGuid().ToString("N")) + "/";
+			string cfg = myConstants.folderConfig = dir + "Config/";
+			Directory.CreateDirectory(cfg);
+			foreach (string f in Directory.GetFiles(Path.Combine(root, "data", "Config")))
+				File.Copy(f, cfg + Path.GetFileName(f));
+			myConstants.folderQueues = dir;
+			string item = "<item><name>{0}</name><id>{1}</id><dataType>String</dataType><controlType>EditBox</controlType></item>";
+			File.WriteAllText(cfg + "items.xml", File.ReadAllText(cfg + "items.xml").Replace("</items>",
+				string.Format(item, "ID", 0) + string.Format(item, "ObjectType", 1) + string.Format(item, "User", 6) + "</items>"));
+			File.WriteAllText(cfg + "parsers.xml", "<parsers><parser><name>Slide scan</name><id>0</id><processor><type>Code</type>" +
+				"<processor><fieldIndex>0</fieldIndex><delimiter>,</delimiter><type>Delimited</type><processor><item>0</item><type>SetItem</type></processor></processor>" +
+				"<processor><objectType>Slide</objectType><type>SelectObjectType</type><processor><item>1</item><type>SetItem</type></processor></processor></processor></parser></parsers>");
+			File.WriteAllText(cfg + "objects.xml", "<objects><object><name>Slide</name><id>0</id><fieldFormat>{ID}</fieldFormat></object></objects>");
+			string ao = "<archiveObject><name>{0}</name><id>{1}</id><containsObjects>{2}</containsObjects></archiveObject>";
+			File.WriteAllText(cfg + "archiveObjects.xml", "<archiveObjects>" + string.Format(ao, "Site", 0, "False") + string.Format(ao, "Drawer", 1, "True") + "</archiveObjects>");
+			File.WriteAllText(cfg + "functions.xml", File.ReadAllText(cfg + "functions.xml").Replace("</functions>",
+				"<function><name>Store</name><id>2</id><type>Archive</type><defaultParser>0</defaultParser></function></functions>"));
+			File.WriteAllText(cfg + "moniterInfo.xml", File.ReadAllText(cfg + "moniterInfo.xml").Replace("/usr/share/Brimerel/LabWriter/", dir));
+			StartUp();
+
+			Assert.True(((ConnectionInfoAccess)ConnectionInfo.connectionSystem).CreateDatabase());
+			foreach (table t in new table[] { new tableData(), new tableFullData(), new tableArchive(), new tableArchiveConfig() })
+				Assert.True(t.CreateTable());
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		static void StartUp()
+		{
+			myObjectBase.LoadLocalInfo();
+			Moniter.LoadAll();
+			Account.LoadAll();
+			Moniter.thisMoniter = (Moniter)Moniter.list.FromID(myObjectBase.moniterID);
+			Account.thisSubAccount = (SubAccount)Account.thisAccount.subAccounts.FromID(Moniter.thisMoniter.subAccountID);
+			Synchronise.syncConfig.LoadConfig();
+			Moniter.thisMoniter.loggedInUsername = "operator";
+			Manage.InitToolBar(new ToolStrip());
+		}
+
+		public void Dispose()
+		{
+			Manage.ReleaseFunctionScreen();
+			form.Dispose();
+		}
+
+		static T Get<T>(object o, string field)
+		{
+			return (T)o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+		}
+
+		static void WaitFor(Func<bool> done)
+		{
+			for (int i = 0; i < 100 && !done(); i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
+			Assert.True(done());
+		}
+
+		// doLogonToFunction, then the operator selects the node id in the archive tree.
+		// The first drawing seeds the account, site and goods/transit nodes.
+		TreeView Select(string nodeID)
+		{
+			if (screen == null)
+			{
+				FunctionBase.currentFunction = (FunctionBase)FunctionBase.list.FromName("Store");
+				screen = (ControlArchive)Manage.GetFunctionScreen(Manage.CONTROL_ARCHIVE);
+				form.Size = new System.Drawing.Size(900, 600);
+				form.Controls.Add(screen);
+				form.Show();
+				screen.Init();
+			}
+			else screen.RedrawArchive();
+			TreeView tvMain = Get<TreeView>(screen, "tvMain");
+			WaitFor(() => tvMain.Nodes.Find(nodeID, true).Length > 0);
+			tvMain.SelectedNode = tvMain.Nodes.Find(nodeID, true)[0];
+			return tvMain;
+		}
+
+		// J24: a Drawer dragged from the archive objects onto the site, given an id in its dialog and
+		// saved with Finish, is a container of the site in the archive tree drawn again from the table.
+		[Fact]
+		public void ArchiveObjectAddedToTheSiteIsSavedAndReadBack()
+		{
+			TreeView tvMain = Select("Main");
+			screen.ButtonClicked(new ToolStripButton("Edit"));
+			ControlArchiveAddArchiveObject caaao = Get<ControlArchiveAddArchiveObject>(screen, "caaao");
+			TreeView tv = Get<TreeView>(caaao, "tvObjects");
+			TreeNode site = tv.Nodes[0];
+			Timer answer = new Timer();
+			answer.Tick += delegate
+			{
+				foreach (Form f in Application.OpenForms)
+					if (f is EditArchiveObject) { answer.Stop(); ((EditArchiveObject)f).txtID.Text = "DR1"; f.AcceptButton.PerformClick(); return; }
+			};
+			answer.Start();
+			TreeNode dragged = new TreeNode("Drawer") { Name = "Drawer" };
+			Point at = tv.PointToScreen(new Point(site.Bounds.X + 2, site.Bounds.Y + 2));
+			typeof(ControlArchiveAddArchiveObject).GetMethod("tvObjects_DragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(caaao,
+				new object[] { tv, new DragEventArgs(new DataObject(dragged), 0, at.X, at.Y, DragDropEffects.Move, DragDropEffects.Move) });
+			caaao.tsbFinish.PerformClick();
+
+			WaitFor(() => tvMain.Nodes.Find("DR1", true).Length > 0);
+			Assert.Equal("Main", tvMain.Nodes.Find("DR1", true)[0].Parent.Name);
+		}
+
+		// J23: a work-in-progress slide scanned into a drawer and saved with Finish leaves the data
+		// table, is listed under the drawer and has a history step.
+		[Fact]
+		public void ScannedObjectIsFiledInTheContainer()
+		{
+			Select("Main");
+			itemVal r = new itemVal();
+			r.Add(Func.id, "BOX1"); r.Add(Func.ItemType, "Drawer"); r.Add(Func.ArchiveParent, "Main"); r.Add(Func.AttachmentDesc, "-1");
+			r.Add(Func.ArchiveData, "<otherData><name>BOX1</name><containsObjects>True</containsObjects></otherData>");
+			Assert.True(new tableArchiveConfig().AddRecord(r, "BOX1"));
+			r = new itemVal();
+			r.Add(Func.id, "S100"); r.Add(Func.ItemType, "Slide"); r.Add(Func.AttachmentDesc, "-1");
+			Assert.True(new tableData().AddRecord(r, "S100"));
+
+			Select("BOX1");
+			screen.ButtonClicked(new ToolStripButton("Edit"));
+			screen.NewCode("S100");
+			Get<ControlArchiveAddObject>(screen, "caao").tsbFinish.PerformClick();
+
+			TreeView tvObjects = Get<TreeView>(screen, "tvObjects");
+			Assert.Single(tvObjects.Nodes.Find("S100", true));
+			Assert.Empty(new tableData().GetFilteredObjects("s0 = 'S100'"));
+			Assert.Single(new tableFullData().GetFilteredObjects("s0 = 'S100'"));
+		}
+	}
+}
