@@ -256,5 +256,51 @@ namespace Tests
 				Environment.SetEnvironmentVariable("LASER_RECORDS_FILE", null);
 			}
 		}
+
+		// A label is added on each template of the Microwriter family and on a Windows printer
+		// template from the operator's label screen (the template chosen in its toolbar combo, on a
+		// fresh start where no template editor has been opened). The Windows printer queue, which
+		// has no Outlet column, loads again with its row when the screen reopens on that template.
+		[Fact]
+		public void LabelsAreAddedOnMicrowriterAndWindowsPrinterTemplates()
+		{
+			string mw = "<template><name>{0}</name><id>{1}</id><deviceType>{0}</deviceType><field><name>CaseNo</name><id>0</id><itemID>40</itemID><fieldOrder>0</fieldOrder>" +
+				"<charLength>0</charLength><position>StartNewLine</position><fontSize>Big</fontSize></field></template>";
+			StartUp("", "<device><name>CW1</name><id>2</id><type>CassetteMicrowriter</type><hopper><name>Hopper1</name><id>0</id></hopper></device>" +
+				"<device><name>SOD1</name><id>3</id><type>SlideOnDemandLaserwriter</type><hopper><name>Hopper1</name><id>0</id></hopper></device>",
+				string.Format(mw, "CassetteMicrowriter", 2) + string.Format(mw, "SlideOnDemandLaserwriter", 3) +
+				"<template><name>WindowsPrinter</name><id>4</id><deviceType>WindowsPrinter</deviceType><field><name>CaseNo</name><id>0</id><itemID>40</itemID>" +
+				"<font><family>Arial</family><size>8</size></font><locationx>15</locationx><locationy>10</locationy><width>130</width><height>14</height></field></template>", false);
+			field.propertyGrid = null;
+			Form form = new Form();
+			Manage.InitToolBar(new ToolStrip());
+			ControlMultiLabel screen = (ControlMultiLabel)Manage.GetFunctionScreen(Manage.CONTROL_MULTILABEL);
+			try
+			{
+				form.Controls.Add(screen);
+				screen.Init();
+				foreach (string name in new[] { "CassetteMicrowriter", "SlideOnDemandLaserwriter", "WindowsPrinter" })
+				{
+					screen.tscb.SelectedItem = name;
+					ControlUserLabel label = screen.GetCurrentUserControl();
+					if (name != "WindowsPrinter") ((ComboBox)label.GetControl("Hopper")).SelectedIndex = 0;
+					label.GetControl("CaseNo").Text = "A-" + name;
+					Item.SetValue("CaseNo", "A-" + name);
+					label.doAdd();
+					Assert.Equal("A-" + name, ControlMultiLabel.GetBottomRecord(ControlUserLabel.TAB_SESSION).GetVal("CaseNo").TrimEnd());
+				}
+				screen.CloseControl();
+				screen = (ControlMultiLabel)Manage.GetFunctionScreen(Manage.CONTROL_MULTILABEL);
+				form.Controls.Add(screen);
+				screen.Init();
+				Assert.Equal("WindowsPrinter", screen.tscb.SelectedItem);
+				Assert.Equal("A-WindowsPrinter", ControlMultiLabel.GetBottomRecord(ControlUserLabel.TAB_SESSION).GetVal("CaseNo").TrimEnd());
+			}
+			finally
+			{
+				screen.CloseControl();
+				form.Dispose();
+			}
+		}
 	}
 }

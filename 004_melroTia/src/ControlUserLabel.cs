@@ -271,6 +271,7 @@ public class ControlUserLabel :  myClient {
 				break;
 
 			case "SlideMicrowriter":
+			case "SlideOnDemandLaserwriter":
 				dsmw = (DeviceSlideMicrowriter)device;
 				deviceHoppers = dsmw.GetHoppers(false);
 				deviceMaxQuantity = dsmw.MaxQuantity;
@@ -1050,7 +1051,7 @@ public class ControlUserLabel :  myClient {
 		string templateName = iv.GetVal("Template");
 		Template t = (Template)Template.list.FromName(templateName);
 
-		if (t != null)
+		if (t is lblTemplate)
 		{
 			List<System.Drawing.RectangleF> aField = new List<System.Drawing.RectangleF>();
 			Bitmap bmpTest = null;
@@ -1329,6 +1330,7 @@ public class ControlUserLabel :  myClient {
 				return;
 			}
 
+			startStop.Name = "A1Print";
 			if (!Language.IsLoaded)
 			{
 				startStop.Text = "Print";
@@ -1336,7 +1338,6 @@ public class ControlUserLabel :  myClient {
 			}
 			else 
 			{
-				startStop.Name = "A1Print";
 				startStop.Text = Language.GetVal("A1Print");
 				startStop.ToolTipText = Language.GetVal("A1Print tt");
 			}
@@ -1356,6 +1357,7 @@ public class ControlUserLabel :  myClient {
 				return;
 			}
 
+			startStop.Name = "A1Stop";
 			if (!Language.IsLoaded)
 			{
 				startStop.Text = "Stop";
@@ -1363,7 +1365,6 @@ public class ControlUserLabel :  myClient {
 			}
 			else
 			{
-				startStop.Name = "A1Stop";
 				startStop.Text = Language.GetVal("A1Stop");
 				startStop.ToolTipText = Language.GetVal("A1Stop tt");
 			}

@@ -567,7 +567,7 @@ namespace ObjectCollections
           WidthZoomed = b.Width;
           HeightZoomed  = b.Height;
           // replace the white pixels in the bitmap with the background colour
-          if (!actualSize && this == (lblField)field.propertyGrid.SelectedObject) bakCol = collBackCol;
+          if (!actualSize && this == (lblField)field.propertyGrid?.SelectedObject) bakCol = collBackCol;
           for (int y=0; y<b.Height; y++)
           {
             for (int x=0; x<b.Width; x++)
@@ -600,7 +600,7 @@ namespace ObjectCollections
         g = Graphics.FromImage(b);
         Rectangle r = new Rectangle(0,0,w,h);
         bool bIsSelected  = false;
-        if (!actualSize && this == (lblField)field.propertyGrid.SelectedObject) bIsSelected = true;
+        if (!actualSize && this == (lblField)field.propertyGrid?.SelectedObject) bIsSelected = true;
 
         Color textCol = Color.Black;
 
@@ -741,7 +741,7 @@ namespace ObjectCollections
           WidthZoomed = b.Width;
           HeightZoomed  = b.Height;
           // replace the white pixels in the bitmap with the background colour
-          if (!actualSize && this == (lblField)field.propertyGrid.SelectedObject) bakCol = collBackCol;
+          if (!actualSize && this == (lblField)field.propertyGrid?.SelectedObject) bakCol = collBackCol;
           for (int y=0; y<b.Height; y++)
           {
             for (int x=0; x<b.Width; x++)
@@ -770,7 +770,7 @@ namespace ObjectCollections
         g = Graphics.FromImage(b);
         Rectangle r = new Rectangle(0,0,w,h);
         bool bIsSelected  = false;
-        if (!actualSize && this == (lblField)field.propertyGrid.SelectedObject) bIsSelected = true;
+        if (!actualSize && this == (lblField)field.propertyGrid?.SelectedObject) bIsSelected = true;
 
         Color textCol = Color.Black;
 

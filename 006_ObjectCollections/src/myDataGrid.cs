@@ -1350,14 +1350,15 @@ namespace ObjectCollections
 
 		public void UpdateOutletColors(int row)
 		{
-			// GetColumnIndex returns -1 when there is no Outlet column. The indexer then throws.
 			int col = GetColumnIndex("Outlet");
+			if (col < 0) return;
 			dgv.Rows[row].Cells[col].Style.BackColor = this.GetOutletColor(row);
 		}
 
 		public void UpdateOutletColors()
 		{
 			int col = GetColumnIndex("Outlet");
+			if (col < 0) return;
 			foreach (DataGridViewRow dgRow in dgv.Rows)
 			{
 				dgRow.Cells[col].Style.BackColor = this.GetOutletColor(dgRow.Index);
