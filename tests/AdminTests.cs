@@ -100,7 +100,13 @@ namespace Tests
 			return c.Controls.Find(name, true)[0];
 		}
 
-		// J5: the Logon dialog's user and password pick the user; with two functions the picker
+		// A click on the main form's toolbar button with this text: tsMain_ItemClicked routes it.
+		static void Click(string text)
+		{
+			typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(myToolBar.ts, new object[] { new ToolStripItemClickedEventArgs(myToolBar.ts.Items.Cast<ToolStripItem>().First(i => i.Text == text)) });
+		}
+
+		// The Logon dialog's user and password pick the user; with two functions the picker
 		// chooses the screen. A wrong password logs nobody on.
 		[Fact]
 		public void LogonPicksTheUserAndTheChosenFunction()
@@ -115,8 +121,9 @@ namespace Tests
 			Assert.Equal("Labels 2", FunctionBase.currentFunction.Name);
 		}
 
-		// J27/J37: the changed admin password is saved in moniter.xml and is then the Setup
-		// password (in any case); the old one is refused. Save and LogOff reopens the label screen.
+		// The changed admin password is saved in moniter.xml and is then the Setup password (in any
+		// case); the old one is refused. The admin screen's Save and LogOff, clicked on the main
+		// form's toolbar, reopens the label screen.
 		[Fact]
 		public void ChangedAdminPasswordOpensAdminAndTheOldOneIsRefused()
 		{
@@ -136,13 +143,26 @@ namespace Tests
 			Assert.Equal(SyriRix.syriRix.MODE_ADMIN, main.mode);
 			Assert.IsType<ConfigureGeneralControl>(main.bfs);
 
-			main.doKey("Save and LogOff");
+			Click("Save and LogOff");
 			Assert.Equal(SyriRix.syriRix.MODE_NORMAL, main.mode);
 			Assert.IsType<ControlMultiLabel>(main.bfs);
 		}
 
-		// J39: without a PrintMate the user screen opens after saying it cannot read the settings;
-		// the engineer screen is not opened.
+		// Close, clicked on the label screen's toolbar, closes the screen and saves the operator's
+		// settings before the main form is closed.
+		[Fact]
+		public void CloseOnTheToolbarSavesAndEnds()
+		{
+			main.doLogonToFunction(FunctionBase.list.FromName("Labels") as FunctionBase);
+			File.Delete(dir + "userConfig_0_0.xml");
+			Click("Close");
+			Assert.Null(main.bfs);
+			Assert.True(main.IsDisposed);
+			Assert.True(File.Exists(dir + "userConfig_0_0.xml"));
+		}
+
+		// The PrintMate service screens without a PrintMate: the user screen opens after saying it
+		// cannot read the settings; the engineer screen is not opened.
 		[Fact]
 		public void PrintMateScreensWithoutADevice()
 		{
@@ -157,7 +177,7 @@ namespace Tests
 			Assert.IsType<ConfigurePrintMateUserControl>(main.bfs);
 		}
 
-		// J4: with no PrintMate port the install assistant says so and hides itself, which the
+		// With no PrintMate port the install assistant says so and hides itself, which the
 		// main form waits for before going on.
 		[Fact]
 		public void InstallAssistantWithoutAPrintMateFinishes()
@@ -174,7 +194,7 @@ namespace Tests
 			}
 		}
 
-		// J29/J31/J32: what is added on the Devices, Items and Parsers tabs is saved when the
+		// What is added on the Devices, Items and Parsers tabs is saved when the
 		// tab closes and read back at the next start.
 		[Fact]
 		public void DeviceItemAndParserAddedOnTheirTabsAreSavedAndLoaded()
@@ -207,7 +227,7 @@ namespace Tests
 			Assert.NotNull(Parser.list.FromName("CaseParser"));
 		}
 
-		// J30: a field added to the template on the Templates tab is in the saved template.
+		// A field added to the template on the Templates tab is in the saved template.
 		[Fact]
 		public void FieldAddedOnTheTemplatesTabIsSaved()
 		{
@@ -226,7 +246,7 @@ namespace Tests
 			Assert.Contains(t.fields.Cast<field>(), f => f.Name == "Hopper");
 		}
 
-		// J38: a button text changed in the language editor is saved and is what Language gives
+		// A button text changed in the language editor is saved and is what Language gives
 		// for it after loading.
 		[Fact]
 		public void LanguageEditorTextIsSavedAndLoaded()
@@ -246,7 +266,7 @@ namespace Tests
 			Assert.Equal("Configure", Language.GetVal(Language.ID_USER_SCREEN_MAIN_TOOLSTRIP_SETUP));
 		}
 
-		// J40: F2 lists the registered stations as "[id] name".
+		// F2 lists the registered stations as "[id] name".
 		[Fact]
 		public void StationListShowsTheStation()
 		{

@@ -12,7 +12,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The Archive screen (J23, J24) as the operator's Archive function opens it, on the starter
+	/// The Archive screen as the operator's Archive function opens it, on the starter
 	/// configuration plus an Archive function, a "Slide scan" parser, the object type Slide, the
 	/// archive objects Site and Drawer, and a fresh Access (SQLite) database.
 	/// </summary>
@@ -102,7 +102,7 @@ namespace Tests
 			return tvMain;
 		}
 
-		// J24: a Drawer dragged from the archive objects onto the site, given an id in its dialog and
+		// A Drawer dragged from the archive objects onto the site, given an id in its dialog and
 		// saved with Finish, is a container of the site in the archive tree drawn again from the table.
 		[Fact]
 		public void ArchiveObjectAddedToTheSiteIsSavedAndReadBack()
@@ -129,7 +129,7 @@ namespace Tests
 			Assert.Equal("Main", tvMain.Nodes.Find("DR1", true)[0].Parent.Name);
 		}
 
-		// J23: a work-in-progress slide scanned into a drawer and saved with Finish leaves the data
+		// A work-in-progress slide scanned into a drawer and saved with Finish leaves the data
 		// table, is listed under the drawer and has a history step.
 		[Fact]
 		public void ScannedObjectIsFiledInTheContainer()

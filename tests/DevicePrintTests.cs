@@ -125,7 +125,7 @@ namespace Tests
 			}
 		}
 
-		// J11, J12: a label added with Auto Print on goes to the Print queue; Print sends it to the
+		// A label added with Auto Print on goes to the Print queue; Print sends it to the
 		// PrintMate (status, print start with hopper/next/outlet, 24 data blocks, print complete)
 		// and the row moves to Printed.
 		[Fact]
@@ -157,7 +157,7 @@ namespace Tests
 			});
 		}
 
-		// J17: the stand-in reports a collection rack (property 96 = 1), so the toolbar offers the
+		// The stand-in reports a collection rack (property 96 = 1), so the toolbar offers the
 		// rack buttons, and Index 1 / Eject 2 send the rack commands.
 		[Fact]
 		public void RackButtonsSendIndexAndEjectToThePrintMate()
@@ -173,7 +173,7 @@ namespace Tests
 			});
 		}
 
-		// J13: the dongle check refuses before anything is drawn or sent, even when printing to the
+		// On a Slidemate the dongle check refuses before anything is drawn or sent, even when printing to the
 		// screen: the user is told, the print returns 1 (stop) and the printer gets no connection.
 		[Fact]
 		public void SlidemateIsRefusedWithoutTheDongle()
@@ -198,7 +198,7 @@ namespace Tests
 			printer.Stop();
 		}
 
-		// J14: a Cassette Microwriter without a port spools the Microwriter command to its "Out"
+		// A Cassette Microwriter without a port spools the Microwriter command to its "Out"
 		// cache directory: "$", the fields in order, the hopper, a carriage return.
 		[Fact]
 		public void CassetteMicrowriterSpoolsTheCommandToItsOutDirectory()
@@ -219,7 +219,7 @@ namespace Tests
 			Assert.Equal("$#N#2H12-3456#H2\r" + Environment.NewLine, File.ReadAllText(files[0]));
 		}
 
-		// J15: Print on a Slide LaserWriter queue hands every row of the Print queue to the laser
+		// Print on a Slide LaserWriter queue hands every row of the Print queue to the laser
 		// library at once, with the text fields and the hopper and outlet of the row's colour.
 		[Fact]
 		public void SlideLaserwriterQueueHandsItsRowsToTheLaserLibrary()

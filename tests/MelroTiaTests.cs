@@ -71,7 +71,7 @@ namespace Tests
 			FunctionBase.currentFunction = (FunctionBase)FunctionBase.list.FromName(function);
 		}
 
-		// J7: the operator fills the label form and presses Add; the label screen puts one row per
+		// The operator fills the label form and presses Add; the label screen puts one row per
 		// label in the device's Session queue, carrying the record's Template and TimeStamp.
 		[Fact]
 		public void AddOnTheLabelScreenPutsARowInTheSessionQueue()
@@ -111,7 +111,7 @@ namespace Tests
 			}
 		}
 
-		// J20: a scanned code parsed by the function's parser is shown in the verify screen's
+		// A scanned code parsed by the function's parser is shown in the verify screen's
 		// parser inputs, one read-only box per item holding the parsed value.
 		[Fact]
 		public void ParserClientShowsTheParsedItems()
@@ -151,7 +151,7 @@ namespace Tests
 			return t.GetFilteredObjects(string.Format("s{0} = '{1}'", Func.ArchiveParent, parent));
 		}
 
-		// J25: a package made on Goods Out takes the scanned objects out of work in progress and
+		// A package made on Goods Out takes the scanned objects out of work in progress and
 		// files them in the package; unpacking it at Goods In files them there.
 		[Fact]
 		public void PackageCreatedAndUnpackedMovesItsObjectsBetweenArchiveNodes()

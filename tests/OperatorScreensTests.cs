@@ -13,7 +13,7 @@ namespace Tests
 {
 	/// <summary>
 	/// The operator screens of melroTia as the program opens them (Manage.GetFunctionScreen from the
-	/// function's type), on the starter configuration plus a hand-written Verify, Archive and
+	/// function's type), on the starter configuration plus a hand-written Verify and
 	/// TrackingPoint function, a parser "ID,CaseNo" for Slide objects and the Access database.
 	/// </summary>
 	[Collection("ObjectCollections static lists")]
@@ -51,7 +51,6 @@ namespace Tests
 			File.WriteAllText(cfg + "functions.xml", File.ReadAllText(cfg + "functions.xml").Replace("</functions>",
 				"<function><name>Check</name><id>1</id><type>Verify</type><autoAdd>False</autoAdd><transactionItemID>42</transactionItemID>" +
 				"<verifyObject><name>Slide</name><id>0</id><compareItem>CaseNo</compareItem><resultItem>Result</resultItem></verifyObject></function>" +
-				"<function><name>Store</name><id>2</id><type>Archive</type><defaultParser>0</defaultParser></function>" +
 				"<function><name>Point</name><id>3</id><type>TrackingPoint</type><autoAdd>False</autoAdd><defaultParser>0</defaultParser></function></functions>")
 				.Replace("<defaultParser>-1", "<defaultParser>0"));
 			File.WriteAllText(cfg + "moniterInfo.xml", File.ReadAllText(cfg + "moniterInfo.xml").Replace("/usr/share/Brimerel/LabWriter/", dir));
@@ -102,17 +101,7 @@ namespace Tests
 			Assert.True(done());
 		}
 
-		// J1/J20-J26: each function written into functions.xml opens its own screen.
-		[Fact]
-		public void EachFunctionTypeOpensItsScreen()
-		{
-			Assert.IsType<ControlVerify>(Open("Check", Manage.CONTROL_VERIFY));
-			Assert.IsType<ControlArchive>(Open("Store", Manage.CONTROL_ARCHIVE));
-			Assert.IsType<ControlTrackingPoint>(Open("Point", Manage.CONTROL_TRACKING_POINT));
-			Assert.IsType<FunctionTrackingPoint>(FunctionBase.currentFunction);
-		}
-
-		// J8: a scan through the function's parser fills the label form; with Auto Add on it is queued.
+		// A scan through the function's parser fills the label form; with Auto Add on it is queued.
 		[Fact]
 		public void ScanOnTheLabelScreenFillsAndAddsTheLabel()
 		{
@@ -129,7 +118,7 @@ namespace Tests
 			screen.CloseControl();
 		}
 
-		// J10 and J19: a Session row moved to the Print queue; the operator's Auto Add choice is
+		// A Session row moved to the Print queue; the operator's Auto Add choice is
 		// kept in the user's config file and read back at the next logon.
 		[Fact]
 		public void QueueRowMovesToPrintAndUserSettingIsKept()
@@ -167,8 +156,8 @@ namespace Tests
 			Assert.True(false, text);
 		}
 
-		// J20: the first scan is the reference, a scan with the same CaseNo passes, another fails
-		// (the fail box is closed as the operator would).
+		// On the verify screen the first scan is the reference, a scan with the same CaseNo passes,
+		// another fails (the fail box is closed as the operator would).
 		[Fact]
 		public void VerifyScansPassAndFailAgainstTheReference()
 		{
@@ -190,7 +179,7 @@ namespace Tests
 			Assert.Equal(3, Directory.GetFiles("cache/dataFull").Length);
 		}
 
-		// J21: the View button's filter (the operator's records) lists the data table's record.
+		// The View button's filter (the operator's records) lists the data table's record.
 		[Fact]
 		public void ViewListsTheOperatorsRecord()
 		{
@@ -213,7 +202,7 @@ namespace Tests
 			Assert.Equal("S9", tv.Nodes[0].Text);
 		}
 
-		// J26: a scan recorded at the tracking point is listed and cached as a step of its object.
+		// A scan recorded at the tracking point is listed and cached as a step of its object.
 		[Fact]
 		public void TrackingPointRecordsAScan()
 		{

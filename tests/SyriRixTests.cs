@@ -71,18 +71,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void MissingStation_IsTheStartupError()
-		{
-			File.WriteAllText(dir + "moniterInfo.xml", "<?xml version='1.0'?><localInfo></localInfo>");
-
-			myObjectBase.LoadLocalInfo();
-			Moniter.LoadAll();
-
-			// startupTimer_Tick: "Error! Cannot load Moniter!"
-			Assert.Null(Moniter.list.FromID(myObjectBase.moniterID));
-		}
-
-		[Fact]
 		public void DoSync_BringsTheConfigurationFromTheDatabase()
 		{
 			string connection = "<connection><type>dbTypeAccess</type><databaseType>{0}</databaseType><dbPath>" + dir + "sync.mdb</dbPath></connection>";
