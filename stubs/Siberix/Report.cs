@@ -1,7 +1,6 @@
 // Stand-in for the Siberix Report Writer / PDF library (namespaces Siberix.Report,
 // Siberix.Report.Section, Siberix.Report.Text): a renderer is not rebuilt. The report keeps what
-// is added to it (sections, pages, images, texts) so it can be looked at; nothing is drawn,
-// written or printed.
+// is added to it (sections, pages, images, texts); nothing is drawn, written or printed.
 using System.Collections.Generic;
 
 namespace Siberix.Report
@@ -9,12 +8,12 @@ namespace Siberix.Report
 	/// <summary>A report: a list of sections.</summary>
 	public class Report
 	{
-		public readonly List<Section.ISection> Sections = new List<Section.ISection>();
+		private readonly List<Section.ISection> sections = new List<Section.ISection>();
 
 		public Section.ISection AddSection()
 		{
 			Section.ISection section = new Section.ReportSection();
-			Sections.Add(section);
+			sections.Add(section);
 			return section;
 		}
 	}
@@ -57,12 +56,12 @@ namespace Siberix.Report.Section
 	/// <summary>A section: a list of pages.</summary>
 	public class ReportSection : ISection
 	{
-		public readonly List<IPage> Pages = new List<IPage>();
+		private readonly List<IPage> pages = new List<IPage>();
 
 		public IPage AddPage(PageSize size)
 		{
 			IPage page = new ReportPage(size);
-			Pages.Add(page);
+			pages.Add(page);
 			return page;
 		}
 	}
@@ -79,8 +78,8 @@ namespace Siberix.Report.Section
 	public class ReportPage : IPage
 	{
 		public readonly PageSize Size;
-		public readonly List<PlacedImage> Images = new List<PlacedImage>();
-		public readonly List<Siberix.Report.Text.IText> Texts = new List<Siberix.Report.Text.IText>();
+		private readonly List<PlacedImage> images = new List<PlacedImage>();
+		private readonly List<Siberix.Report.Text.IText> texts = new List<Siberix.Report.Text.IText>();
 		private readonly Spacings spacings = new Spacings();
 		private readonly Spacings paddings = new Spacings();
 
@@ -98,13 +97,13 @@ namespace Siberix.Report.Section
 			placed.Image = image;
 			placed.X = x;
 			placed.Y = y;
-			Images.Add(placed);
+			images.Add(placed);
 		}
 
 		public Siberix.Report.Text.IText AddText(float x, float y)
 		{
 			Siberix.Report.Text.IText text = new Siberix.Report.Text.ReportText(x, y);
-			Texts.Add(text);
+			texts.Add(text);
 			return text;
 		}
 	}
@@ -144,7 +143,7 @@ namespace Siberix.Report.Text
 	{
 		public readonly float X;
 		public readonly float Y;
-		public readonly List<Content> Contents = new List<Content>();
+		private readonly List<Content> contents = new List<Content>();
 		private readonly Spacings spacings = new Spacings();
 		private readonly Spacings paddings = new Spacings();
 
@@ -162,7 +161,7 @@ namespace Siberix.Report.Text
 			Content c = new Content();
 			c.Text = text;
 			c.Style = style;
-			Contents.Add(c);
+			contents.Add(c);
 		}
 	}
 }

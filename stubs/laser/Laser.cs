@@ -1,5 +1,5 @@
 // Stand-in for the Slide LaserWriter driver library (namespace laser): a device is not rebuilt.
-// Laser.AddRecord keeps every job it is handed, in memory (Laser.Records) and appended as text
+// Laser.AddRecord keeps every job it is handed, in memory and appended as text
 // to a file (Laser.RecordFile: the LASER_RECORDS_FILE environment variable, or laser-records.txt
 // in the temporary folder, /tmp/laser-records.txt here), so that a run can be checked.
 using System;
@@ -13,7 +13,7 @@ namespace laser
 	public static class Laser
 	{
 		/// <summary>The jobs handed over so far, oldest first.</summary>
-		public static readonly List<LWTemplate> Records = new List<LWTemplate>();
+		private static readonly List<LWTemplate> records = new List<LWTemplate>();
 
 		public static string RecordFile
 		{
@@ -49,9 +49,9 @@ namespace laser
 					.Append('\t').Append(f.Text)
 					.Append('\n');
 			}
-			lock (Records)
+			lock (records)
 			{
-				Records.Add(lw);
+				records.Add(lw);
 				File.AppendAllText(RecordFile, sb.ToString(), Encoding.UTF8);
 			}
 		}
