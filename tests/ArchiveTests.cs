@@ -97,9 +97,63 @@ namespace Tests
 			}
 			else screen.RedrawArchive();
 			TreeView tvMain = Get<TreeView>(screen, "tvMain");
-			WaitFor(() => tvMain.Nodes.Find(nodeID, true).Length > 0);
+			Timer redraw = Get<Timer>(screen, "timer1");
+			WaitFor(() => !redraw.Enabled && tvMain.Nodes.Find(nodeID, true).Length > 0);
 			tvMain.SelectedNode = tvMain.Nodes.Find(nodeID, true)[0];
 			return tvMain;
+		}
+
+		// The next dialog the screen opens is answered by clicking its button with this text.
+		static void Answer(string button)
+		{
+			Timer t = new Timer();
+			t.Tick += delegate
+			{
+				foreach (Form f in Application.OpenForms)
+					foreach (Control c in f.Controls)
+						if (c is Button && c.Text == button) { t.Stop(); ((Button)c).PerformClick(); return; }
+			};
+			t.Start();
+		}
+
+		// A toolbar button of the screen (or of its editor o) as the operator presses it: only when enabled.
+		static void Press(object o, string button)
+		{
+			ToolStripButton b = Get<ToolStripButton>(o, button);
+			Assert.True(b.Enabled, button);
+			b.PerformClick();
+		}
+
+		// Packages: the screen's Add on the site's Goods Out makes one and a scan puts a slide in it;
+		// Send moves it to the site's Transit In, where Unpack files the slide in Goods In.
+		[Fact]
+		public void PackageIsMadeSentAndUnpackedWithTheArchiveToolbar()
+		{
+			itemVal r = new itemVal();
+			r.Add(Func.id, "S7"); r.Add(Func.ItemType, "Slide"); r.Add(Func.AttachmentDesc, "-1");
+			Assert.True(new tableData().AddRecord(r, "S7"));
+
+			Select("Main_GoodsOut");
+			Answer("OK");
+			Press(screen, "tsbMainAdd");
+			screen.NewCode("S7");
+			Get<ControlArchiveAddPackage>(screen, "caap").tsbFinish.PerformClick();
+			string package = ((itemVal)new tableArchive().GetObjects("S7", Func.id, 0)[0]).GetVal(Func.ArchiveParent.ToString());
+
+			Select(package);
+			Answer("Yes");
+			Press(screen, "tsbMainSend");
+			Assert.Equal("Main_TransitIn", Select(package).SelectedNode.Parent.Name);
+			Answer("Yes");
+			Press(screen, "tsbUnpack");
+			ControlArchiveUnpackPackage caup = Get<ControlArchiveUnpackPackage>(screen, "caup");
+			TreeView tv = Get<TreeView>(caup, "tvObjects");
+			tv.SelectedNode = tv.Nodes[0].Nodes[0];
+			Press(caup, "tsbUnpack");
+			caup.tsbFinish.PerformClick();
+
+			Assert.Equal("Main_GoodsIn", ((itemVal)new tableArchive().GetObjects("S7", Func.id, 0)[0]).GetVal(Func.ArchiveParent.ToString()));
+			Assert.Empty(new tableArchiveConfig().GetObjects(package, Func.id, 0));
 		}
 
 		// J24: a Drawer dragged from the archive objects onto the site, given an id in its dialog and

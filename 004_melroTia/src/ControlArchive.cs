@@ -907,6 +907,9 @@ namespace melroTia
 			TreeNode tn = tvMain.SelectedNode;
 
 			selectedID = tn.Name;
+			tsbMainAdd.Enabled = IsGoodsOutInThisSubAccount(tn);
+			tsbMainSend.Enabled = IsPackageGoodsIn(tn);
+			tsbUnpack.Enabled = IsPackageTransitIn(tn);
 			RedrawObjects();
 		}
 
@@ -1008,7 +1011,7 @@ namespace melroTia
 								caup.packageTransitInNode = tn.Parent;
 								caup.packageGoodsInNode = goodsIn;
 
-								tvMain.Nodes.Remove(tn);
+								tn.Remove();
 								caup.InsertPackage(tn);
 							}
 						}
@@ -1277,9 +1280,9 @@ namespace melroTia
 		}
 
 		/// <summary>
-		/// Sending moves the package by changing its parent to "archive_TransitIn_" plus its
-		/// sub-account and storing the record again under the same id. A record with no sub-account
-		/// is not changed, but the tree is still redrawn.
+		/// Sending moves the package by changing its parent to its sub-account's Transit In node
+		/// (the sub-account plus "_TransitIn") and storing the record again under the same id. A
+		/// record with no sub-account is not changed, but the tree is still redrawn.
 		/// </summary>
 		private void tsbMainSend_Click(object sender, EventArgs e)
 		{
@@ -1296,7 +1299,7 @@ namespace melroTia
 						string account = iVal.GetVal(Func.SubAccount.ToString());
 						if (account != "")
 						{
-							string itmetype = "archive_TransitIn_" + account;
+							string itmetype = account + "_TransitIn";
 							iVal.SetVal(Func.ArchiveParent.ToString(), itmetype);
 							tableArchiveConfig tac = new tableArchiveConfig();
 							string id = iVal.GetVal(Func.id.ToString());

@@ -301,9 +301,7 @@ namespace melroTia
                 {
                     if (packageGoodsInNode != null)
                     {
-                        // Nodes.Remove only affects root-level nodes, so a nested node still
-                        // belongs to its old parent when it is added to the goods-in node.
-                        tvObjects.Nodes.Remove(tn);
+                        tn.Remove();
                         itemVal r = (itemVal)tn.Tag;
                         if (r != null)
                         {
