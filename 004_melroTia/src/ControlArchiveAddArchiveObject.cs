@@ -625,7 +625,8 @@ namespace melroTia
         
         private void tsbEdit_Click(object sender, EventArgs e)
         {
-            EditObject(false);
+            if (EditObject(false) && !nodesAdded.Contains(tvObjects.SelectedNode))
+                nodesAdded.Add(tvObjects.SelectedNode);
         }
 		
 		/// <summary>
