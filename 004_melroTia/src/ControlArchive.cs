@@ -162,6 +162,7 @@ namespace melroTia
 			codeTextBox.BorderStyle = BorderStyle.FixedSingle;
 			codeTextBox.BackColor = Color.LightYellow;
             codeTextBox.Size = new System.Drawing.Size(200, 23);
+            codeTextBox.TextBox.MinimumSize = codeTextBox.Size;	// Mono sizes a ToolStripTextBox to its text: empty, it had no width
             myToolBar.ts.Items.Add(codeTextBox);
 
 			tsb = AddButton("Add", Common.myConstants.folderImages + "add32.png");

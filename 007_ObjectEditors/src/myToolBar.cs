@@ -110,6 +110,8 @@ namespace ObjectEditors
 		{
 			if (ts == null) return;
 
+			// Mono keeps a removed host's control (and its focus); a ToolStripTextBox then paints without its strip and throws
+			foreach (ToolStripItem it in ts.Items) if (it is ToolStripControlHost) ((ToolStripControlHost)it).Control.Dispose();
 			ts.Items.Clear();
 		}
 
