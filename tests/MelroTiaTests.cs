@@ -148,7 +148,7 @@ namespace Tests
 
 		static ArrayList Rows(table t, string parent)
 		{
-			return t.GetFilteredObjects(string.Format("s{0} = '{1}'", Func.ArchiveParent, parent));
+			return t.GetObjects(parent, Func.ArchiveParent, 0);
 		}
 
 		// J25: a package made on Goods Out takes the scanned objects out of work in progress and

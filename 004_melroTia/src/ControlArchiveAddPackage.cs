@@ -110,13 +110,12 @@ namespace melroTia
 		/// </summary>
 		public itemVal FindRecord(string id)
 		{
-			string where = string.Format("s{0} = '{1}'", Func.id, id.Replace("'", "''"));
 			tableArchive ta = new tableArchive();
-			ArrayList list = ta.GetFilteredObjects(where);
+			ArrayList list = ta.GetObjects(id, Func.id, 0);
 			if (list != null && list.Count > 0) return (itemVal)list[0];
 
 			tableData td = new tableData();
-			list = td.GetFilteredObjects(where);
+			list = td.GetObjects(id, Func.id, 0);
 			if (list != null && list.Count > 0) return (itemVal)list[0];
 			return null;
 		}
