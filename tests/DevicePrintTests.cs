@@ -173,6 +173,32 @@ namespace Tests
 			});
 		}
 
+		// The production screen's Firmware button: the firmware files newer than the PrintMate's
+		// version are uploaded, the system image from 0x400 and the axis image to each module, with
+		// every instruction answered, and the settings are read again afterwards.
+		[Fact]
+		public void FirmwareNewerThanThePrintMateIsUploadedFromTheProductionScreen()
+		{
+			WithPrintMate((screen, toolBar, received) =>
+			{
+				myConstants.folderProgramRoot = TempDir("dpFirmware");
+				File.WriteAllText(myConstants.folderProgramRoot + "PMSYS_01022430.hex", ":04040000A1A2A3A46E\n:00000001FF\n");
+				File.WriteAllText(myConstants.folderProgramRoot + "PMAXIS_01022430.hex", ":02060000515255\n:00000001FF\n");
+				System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 };
+				answer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) f.AcceptButton.PerformClick(); };
+				answer.Start();
+				ObjectEditors.BaseFunctionScreen production = ObjectEditors.Manage.GetFunctionScreen("controlConfigurePrintmateProduction");
+				production.Init();
+				production.ButtonClicked(new ToolStripButton("Firmware"));
+				answer.Stop();
+				List<byte[]> frames = Frames(received);
+				Assert.Equal(new byte[] { 0, 4, 0, 0xA1, 0xA2, 0xA3, 0xA4, 0xFF }, frames.Single(f => f[0] == 0x44).Skip(2).Take(8));
+				Assert.Equal(new byte[] { 7, 8, 0, 5, 6, 3, 2, 1, 4 }, frames.Where(f => f[0] == 0x22).Select(f => f[2]));
+				Assert.All(frames.Where(f => f[0] == 0x22), f => Assert.Equal(new byte[] { 6, 0, 0x51, 0x52, 0xFF }, f.Skip(3).Take(5)));
+				Assert.Equal(new byte[] { 0x1E, 1, 120 }, frames.Last());
+			});
+		}
+
 		// J13: the dongle check refuses before anything is drawn or sent, even when printing to the
 		// screen: the user is told, the print returns 1 (stop) and the printer gets no connection.
 		[Fact]
