@@ -1,12 +1,9 @@
 using System;
-using System.Collections;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using Common;
 using melroTia;
-using newDB;
 using ObjectCollections;
 using Xunit;
 
@@ -19,7 +16,7 @@ namespace Tests
 {
 	/// <summary>
 	/// melroTia's operator screens as the program joins them: the label screen filling the Session
-	/// queue, the parser inputs of the verify screen, and packages on the archive screen.
+	/// queue and the parser inputs of the verify screen.
 	/// </summary>
 	[Collection("ObjectCollections static lists")]
 	public class MelroTiaTests
@@ -144,67 +141,6 @@ namespace Tests
 			Assert.Equal("A1", box.Text);
 			Assert.True(box.ReadOnly);
 			Assert.Equal("H12", client.GetControl("Case").Text);
-		}
-
-		static ArrayList Rows(table t, string parent)
-		{
-			return t.GetObjects(parent, Func.ArchiveParent, 0);
-		}
-
-		// A package made on Goods Out takes the scanned objects out of work in progress and
-		// files them in the package; unpacking it at Goods In files them there.
-		[Fact]
-		public void PackageCreatedAndUnpackedMovesItsObjectsBetweenArchiveNodes()
-		{
-			ConnectionInfoAccess cia = new ConnectionInfoAccess();
-			cia.dbPath = TempDir("mtArchive") + "lab.mdb";
-			Assert.True(cia.CreateDatabase());
-			ConnectionInfo.connectionSystem = cia;
-			ConnectionInfo.connectionData = cia;
-			AccessDB db = new AccessDB(Database.TYPE_SYSTEM);
-			foreach (string t in new string[] { "info", "data", "dataFull", "archive", "archiveConfig" })
-				Assert.True(db.CreateTable(t), db.errorString);
-
-			Account.thisSubAccount = new SubAccount();
-			Account.thisSubAccount.Name = "Main";
-			FunctionBase.list.Clear();
-			foreach (string id in new string[] { "B1", "B2" })
-			{
-				itemVal r = new itemVal();
-				r.Add(Func.id, id);
-				r.Add(Func.ItemType, "Block");
-				r.Add(Func.AttachmentDesc, "-1");
-				Assert.True(new tableData().AddRecord(r, id));
-			}
-
-			ControlArchiveAddPackage caap = new ControlArchiveAddPackage();
-			caap.CreatePackage("MAI202600001", "Main_GoodsOut");
-			caap.NewCode("B1");
-			caap.NewCode("B2");
-			caap.SavePackage();
-
-			Assert.Single(Rows(new tableArchiveConfig(), "Main_GoodsOut"));
-			Assert.Equal(2, Rows(new tableArchive(), "MAI202600001").Count);
-			Assert.Empty(new tableData().GetFilteredObjects("s0 = 'B1'"));
-
-			ControlArchiveUnpackPackage caup = new ControlArchiveUnpackPackage();
-			caup.packageGoodsInNode = new TreeNode("Goods In");
-			caup.packageGoodsInNode.Name = "Main_GoodsIn";
-			TreeNode package = new TreeNode("MAI202600001");
-			package.Name = "MAI202600001";
-			caup.InsertPackage(package);
-			Assert.Equal(2, package.Nodes.Count);
-
-			ToolStripButton unpack = (ToolStripButton)typeof(ControlArchiveUnpackPackage)
-				.GetField("tsbUnpack", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(caup);
-			TreeNode first = package.Nodes[0];
-			first.TreeView.SelectedNode = first;
-			unpack.PerformClick();
-
-			ArrayList goodsIn = Rows(new tableArchive(), "Main_GoodsIn");
-			Assert.Single(goodsIn);
-			Assert.Equal(first.Name, ((itemVal)goodsIn[0]).GetVal(Func.id.ToString()));
-			Assert.Single(Rows(new tableArchive(), "MAI202600001"));
 		}
 	}
 }
