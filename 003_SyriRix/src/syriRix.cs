@@ -883,6 +883,8 @@ namespace SyriRix
 
             melroTia.Manage.InitToolBar(tsMain);
             Moniter.tsMain = this.tsMain;
+            // Mono draws a Transparent strip black, under the black button texts.
+            if (Type.GetType("Mono.Runtime") != null) tsMain.BackColor = SystemColors.Control;
 
             // Not under Mono: there the check also stops the message boxes the PrintMate search thread
             // shows (PrintMate.doSearch), which Windows allows, and ends the program.

@@ -31,6 +31,7 @@ namespace ObjectCollections
         private delegate void delShowCollectionButtons(bool show);
         private delegate void delSetTab(int tabIndex);
 		private delegate void delEnableQue(queues que,bool enable);
+        private delegate void delSetCollectionPresent(bool present);
 		public System.Drawing.Image imgForward = null;
         public System.Drawing.Image imgBack = null;
         public System.Drawing.Image imgEject = null;
@@ -192,6 +193,8 @@ namespace ObjectCollections
         public queues(String deviceName)
         {
             InitializeComponent();
+            // Mono draws a Transparent strip black, under the black button texts.
+            if (Type.GetType("Mono.Runtime") != null) tsSession.BackColor = System.Drawing.SystemColors.Control;
 
             if (Language.IsLoaded)
             {
@@ -824,20 +827,28 @@ namespace ObjectCollections
             }
             set
             {
-                if (this.InvokeRequired) { this.Invoke(new MethodInvoker(delegate { CollectionPresent = value; })); return; } // set from the start-up thread (syriRix.doStartMonitoring)
-                this.collectionPresent = value;
-                int i = 0;
-                // Buttons up to and including sepLast are fixed; everything after it is added per
-                // tab and is cleared here.
-                for (i = 0; i < this.tsSession.Items.Count; i++)
+                // The start-up thread (syriRix.doStartMonitoring) sets it too.
+                if (this.InvokeRequired)
                 {
-                    if (this.tsSession.Items[i].Name == "sepLast")
-                    {
-                        break;
-                    }
+                    delSetCollectionPresent del = new delSetCollectionPresent(delegate(bool present) { CollectionPresent = present; });
+                    this.Invoke(del, new object[] { value });
                 }
-                for (int n = tsSession.Items.Count - 1; n > i; n--) tsSession.Items.RemoveAt(n);
-                if (GetCurrentTab() == 0) InitSessionGridButtons();
+                else
+                {
+                    this.collectionPresent = value;
+                    int i = 0;
+                    // Buttons up to and including sepLast are fixed; everything after it is added per
+                    // tab and is cleared here.
+                    for (i = 0; i < this.tsSession.Items.Count; i++)
+                    {
+                        if (this.tsSession.Items[i].Name == "sepLast")
+                        {
+                            break;
+                        }
+                    }
+                    for (int n = tsSession.Items.Count - 1; n > i; n--) tsSession.Items.RemoveAt(n);
+                    if (GetCurrentTab() == 0) InitSessionGridButtons();
+                }
             }
         }
 

@@ -101,6 +101,9 @@ namespace ObjectEditors
             // Required for Windows Form Designer support
             //
             InitializeComponent();
+            // Mono draws a Transparent strip black, under the black button texts.
+            if (Type.GetType("Mono.Runtime") != null)
+                tsDraw.BackColor = tsFields.BackColor = tsTemplates.BackColor = SystemColors.Control;
 
             //specific to talverio
             ObjectCollections.field.propertyGrid = pgField;

@@ -39,6 +39,8 @@ namespace ObjectEditors
     public EditAutos(ArrayList autos)
     {
       InitializeComponent();
+      // Mono draws a Transparent strip black, under the black button texts.
+      if (Type.GetType("Mono.Runtime") != null) tsMain.BackColor = SystemColors.Control;
 
       // The group collection is a field, so it is emptied first and then filled only from fields
       // whose ai is set; fields with a null ai are skipped.
