@@ -4,7 +4,8 @@
 # receives to a record file, so a run can be checked:
 #   socat pty,raw,echo=0,link=/dev/ttyUSB90 pty,raw,echo=0,link=./serial-peer &
 #   python3 printmate.py ./serial-peer received.bin [system-version [axis-version]]
-# A version is a ddmmyyhh firmware stamp as the program reads it (default 01061000, an old one;
+# A version is a ddmmyymm firmware stamp as the program reads it, the last pair minutes (default
+# 01061000, an old one, minutes under 30: the Colorflex model;
 # the axis version defaults to the system version).
 # Frames are: command byte, length byte, that many bytes. Each command is answered with status
 # 1 (OK), firmware blocks included; version reads get the stamp's four two-digit numbers as bytes;
