@@ -873,8 +873,7 @@ namespace ObjectCollections
 				if (txt != "")
 				{
                      // PM2 files get an "ES" suffix. For example, "Default" becomes
-                     // "DefaultES.xml". LoadProperties adds no suffix, so the caller must pass the
-                     // suffixed name to read the file back.
+                     // "DefaultES.xml". LoadProperties adds the same suffix to read it back.
                      if (Version == VERSION_PM2)
 					{
 						fname += "ES";
@@ -904,6 +903,10 @@ namespace ObjectCollections
 			// No resolver, so external DTDs or entities referenced by the file are not fetched.
 			doc.XmlResolver = null;
 			doc.PreserveWhitespace = true;
+			if (Version == VERSION_PM2)
+			{
+				fname += "ES";
+			}
 			string path = Common.myConstants.folderConfig + fname + ".xml";
 			if (!System.IO.File.Exists(path))
 				return false;
