@@ -282,7 +282,9 @@ namespace ObjectCollections
 				else
 				{
 					mode=MODE_FINISH;
-					endMessage="PrintMate firmware is up to date.";
+					// A missing file keeps its error message.
+					if(txtSystemVersion.Text!="" && txtAxisVersion.Text!="")
+						endMessage="PrintMate firmware is up to date.";
 				}
 			}
 			timer1.Start();
