@@ -92,12 +92,16 @@ namespace ObjectEditors
 		public void LoadSettings()
 		{
 			Cursor.Current = Cursors.WaitCursor;
+			AttributeCollection browsable = pgPrintMate.BrowsableAttributes;
 			pgPrintMate.SelectedObject = null;
 			printMate = null;
 			if (PrintMate.downloadProperties())
 			{
 				printMate = new PrintMate();
 				pgPrintMate.SelectedObject = printMate;
+				// Mono sets the filter back to all browsable settings on a grid's first object.
+				pgPrintMate.BrowsableAttributes = browsable;
+				pgPrintMate.Refresh();
 			}
 			Cursor.Current = Cursors.Default;
 			if (printMate == null)
