@@ -1015,6 +1015,7 @@ namespace ObjectCollections
                     if (!lastCassette && record.Exists("NextHopper"))
                     {
                         nextHopper = dev.GetHopperIndex(record.GetVal("NextHopper"));
+                        if (nextHopper < 0) nextHopper = 100;
                         if (dev.HopperEmpty(nextHopper))
                         {
                             int result = dev.GetNextSimilarHopperIndex(nextHopper);
