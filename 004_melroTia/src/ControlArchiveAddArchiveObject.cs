@@ -693,7 +693,7 @@ namespace melroTia
                     if (MessageBox.Show(message, "Confirm", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
                         AddRemoveNode(tn);
-                        tvObjects.Nodes.Remove(tn);
+                        tn.Remove();
                     }
                 }
                 else
