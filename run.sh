@@ -35,11 +35,15 @@ if [ ! -f "$DATA/Config/moniterInfo.xml" ]; then
 fi
 if [ ! -f "$DATA/LabWriter.mdb" ]; then
 	# Made by the program's own code, as the account wizard does: the <connection> elements of
-	# moniterInfo.xml name the database, ConnectionInfoAccess.CreateDatabase makes the file and
-	# AccessDB.CreateTable each table. (The C# shell reads one statement per line.)
+	# moniterInfo.xml name the database, ConnectionInfoAccess.CreateDatabase makes the file,
+	# AccessDB.CreateTable each table and tableData.AddItem etc. the column of each item of
+	# items.xml from id 13, as Account.CreateNewLocalAccount does. (The C# shell reads one
+	# statement per line.)
 	$SUDO env MONO_IOMAP=all csharp -r:"$BIN/Common.dll" -r:"$BIN/CommonDB.dll" -r:"$BIN/newDB.dll" -r:"$BIN/ObjectCollections.dll" <<'EOF'
 ObjectCollections.myObjectBase.LoadLocalInfo();
 bool ok = ((newDB.ConnectionInfoAccess)newDB.ConnectionInfo.connectionSystem).CreateDatabase() && newDB.tableConfig.CreateTable() && new newDB.tableInfo().CreateTable() && new newDB.tableData().CreateTable() && new newDB.tableFullData().CreateTable() && new newDB.tableArchive().CreateTable() && new newDB.tableArchiveConfig().CreateTable();
+ObjectCollections.Item.LoadAll();
+foreach (ObjectCollections.Item item in ObjectCollections.Item.list) if (ok && item.id >= 13) ok = new newDB.tableData().AddItem(item.id) && new newDB.tableFullData().AddItem(item.id) && new newDB.tableArchive().AddItem(item.id) && new newDB.tableArchiveConfig().AddItem(item.id);
 if (!ok) { System.Console.Error.WriteLine("Could not create the database."); System.Environment.Exit(1); }
 EOF
 fi
