@@ -22,7 +22,9 @@ namespace ObjectEditors
 		public ConfigurePrintMateUserControl()
 		{
 			InitializeComponent();
-			pgPrintMate.BrowsableAttributes = new AttributeCollection(new Attribute[] { new CategoryAttribute("Hopper Offsets") });
+			// The grid's own filter plus the category: Mono's grid drops a filter set before its
+			// getter has made the default one.
+			pgPrintMate.BrowsableAttributes = AttributeCollection.FromExisting(pgPrintMate.BrowsableAttributes, new CategoryAttribute("Hopper Offsets"));
 		}
 
 		protected override void Dispose(bool disposing)
@@ -92,16 +94,12 @@ namespace ObjectEditors
 		public void LoadSettings()
 		{
 			Cursor.Current = Cursors.WaitCursor;
-			AttributeCollection browsable = pgPrintMate.BrowsableAttributes;
 			pgPrintMate.SelectedObject = null;
 			printMate = null;
 			if (PrintMate.downloadProperties())
 			{
 				printMate = new PrintMate();
 				pgPrintMate.SelectedObject = printMate;
-				// Mono sets the filter back to all browsable settings on a grid's first object.
-				pgPrintMate.BrowsableAttributes = browsable;
-				pgPrintMate.Refresh();
 			}
 			Cursor.Current = Cursors.Default;
 			if (printMate == null)
