@@ -1,6 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Common;
@@ -14,7 +16,7 @@ namespace Tests
 	/// <summary>
 	/// The Archive screen as the operator's Archive function opens it, on the starter
 	/// configuration plus an Archive function, a "Slide scan" parser, the object type Slide, the
-	/// archive objects Site and Drawer, and a fresh Access (SQLite) database.
+	/// archive objects Site and Drawer, and a fresh Access (SQLite) database made as run.sh makes it.
 	/// </summary>
 	[Collection("ObjectCollections static lists")]
 	public class ArchiveTests : IDisposable
@@ -47,9 +49,19 @@ namespace Tests
 			File.WriteAllText(cfg + "moniterInfo.xml", File.ReadAllText(cfg + "moniterInfo.xml").Replace("/usr/share/Brimerel/LabWriter/", dir));
 			StartUp();
 
-			Assert.True(((ConnectionInfoAccess)ConnectionInfo.connectionSystem).CreateDatabase());
-			foreach (table t in new table[] { new tableData(), new tableFullData(), new tableArchive(), new tableArchiveConfig() })
-				Assert.True(t.CreateTable());
+			// run.sh's C# shell script, on this configuration
+			string sh = File.ReadAllText(Path.Combine(root, "run.sh"));
+			int start = sh.IndexOf("<<'EOF'\n") + 8;
+			string bin = AppDomain.CurrentDomain.BaseDirectory;
+			ProcessStartInfo shell = new ProcessStartInfo("csharp", string.Join(" ", new[] { "Common", "CommonDB", "newDB", "ObjectCollections" }.Select(a => "-r:" + Path.Combine(bin, a + ".dll"))))
+				{ UseShellExecute = false, RedirectStandardInput = true };
+			using (Process p = Process.Start(shell))
+			{
+				p.StandardInput.Write("Common.myConstants.folderConfig = \"" + cfg + "\";\n" + sh.Substring(start, sh.IndexOf("\nEOF\n", start) - start) + "\n");
+				p.StandardInput.Close();
+				p.WaitForExit();
+				Assert.Equal(0, p.ExitCode);
+			}
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -114,6 +126,15 @@ namespace Tests
 						if (c is Button && c.Text == button) { t.Stop(); ((Button)c).PerformClick(); return; }
 			};
 			t.Start();
+		}
+
+		// The drawer BOX1 on the site, as the structure editor saves it.
+		static void AddDrawer()
+		{
+			itemVal r = new itemVal();
+			r.Add(Func.id, "BOX1"); r.Add(Func.ItemType, "Drawer"); r.Add(Func.ArchiveParent, "Main"); r.Add(Func.AttachmentDesc, "-1");
+			r.Add(Func.ArchiveData, "<otherData><name>BOX1</name><containsObjects>True</containsObjects></otherData>");
+			Assert.True(new tableArchiveConfig().AddRecord(r, "BOX1"));
 		}
 
 		// A toolbar button of the screen (or of its editor o) as the operator presses it: only when enabled.
@@ -183,17 +204,38 @@ namespace Tests
 			Assert.Equal("Main", tvMain.Nodes.Find("DR1", true)[0].Parent.Name);
 		}
 
+		// An unknown slide scanned into a drawer is filed with the user item (CaseNo) its parser
+		// fills from the code.
+		[Fact]
+		public void UnknownCodeIsFiledWithTheUserItemItsParserFills()
+		{
+			File.WriteAllText(myConstants.folderConfig + "parsers.xml", File.ReadAllText(myConstants.folderConfig + "parsers.xml").Replace("<processor><objectType>",
+				"<processor><fieldIndex>1</fieldIndex><delimiter>,</delimiter><type>Delimited</type><processor><item>40</item><type>SetItem</type></processor></processor><processor><objectType>"));
+			Parser.LoadAll();
+			Select("Main");
+			AddDrawer();
+
+			Select("BOX1");
+			screen.ButtonClicked(new ToolStripButton("Edit"));
+			screen.NewCode("U78,H3");
+			Timer closer = new Timer();
+			closer.Tick += delegate { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Text == "Error").ToList()) f.Close(); };
+			closer.Start();
+			Get<ControlArchiveAddObject>(screen, "caao").tsbFinish.PerformClick();
+			closer.Stop();
+
+			itemVal filed = (itemVal)new tableArchive().GetObjects("U78", Func.id, 0).Cast<object>().Single();
+			Assert.Equal("H3", filed.GetVal("40"));
+		}
+
 		// A work-in-progress slide scanned into a drawer and saved with Finish leaves the data
 		// table, is listed under the drawer and has a history step.
 		[Fact]
 		public void ScannedObjectIsFiledInTheContainer()
 		{
 			Select("Main");
+			AddDrawer();
 			itemVal r = new itemVal();
-			r.Add(Func.id, "BOX1"); r.Add(Func.ItemType, "Drawer"); r.Add(Func.ArchiveParent, "Main"); r.Add(Func.AttachmentDesc, "-1");
-			r.Add(Func.ArchiveData, "<otherData><name>BOX1</name><containsObjects>True</containsObjects></otherData>");
-			Assert.True(new tableArchiveConfig().AddRecord(r, "BOX1"));
-			r = new itemVal();
 			r.Add(Func.id, "S100"); r.Add(Func.ItemType, "Slide"); r.Add(Func.AttachmentDesc, "-1");
 			Assert.True(new tableData().AddRecord(r, "S100"));
 

@@ -92,8 +92,9 @@ namespace Tests
 			return frames;
 		}
 
-		// The operator's label screen on a station whose PrintMate is the stand-in on a pty pair.
-		static void WithPrintMate(Action<ControlMultiLabel, ToolStrip, string> job)
+		// The operator's label screen on a station whose PrintMate is the stand-in on a pty pair,
+		// with the starter templates and templatesXml.
+		static void WithPrintMate(Action<ControlMultiLabel, ToolStrip, string> job, string templatesXml = "")
 		{
 			string dir = TempDir("dpPty");
 			Process socat = Start("socat", "pty,raw,echo=0,link=" + dir + "tty pty,raw,echo=0,link=" + dir + "peer");
@@ -105,7 +106,7 @@ namespace Tests
 			{
 				Wait(() => File.Exists(dir + "peer"), 5);
 				standIn = Start("python3", Root + "/stubs/printmate/printmate.py " + dir + "peer " + dir + "received.bin");
-				StartUp("<comPort><name>PM</name><id>0</id><direction>Out</direction><port>" + dir + "tty</port><baud>19200</baud></comPort>", "", "", false);
+				StartUp("<comPort><name>PM</name><id>0</id><direction>Out</direction><port>" + dir + "tty</port><baud>19200</baud></comPort>", "", templatesXml, false);
 				Manage.InitToolBar(toolBar);
 				screen = (ControlMultiLabel)Manage.GetFunctionScreen(Manage.CONTROL_MULTILABEL);
 				form.Controls.Add(screen);
@@ -175,7 +176,8 @@ namespace Tests
 
 		// The production screen's Firmware button: the firmware files newer than the PrintMate's
 		// version are uploaded, the system image from 0x400 and the axis image to each module, with
-		// every instruction answered, and the settings are read again afterwards.
+		// every instruction answered, the settings saved before are sent back after the system
+		// image, and they are read again afterwards.
 		[Fact]
 		public void FirmwareNewerThanThePrintMateIsUploadedFromTheProductionScreen()
 		{
@@ -195,8 +197,65 @@ namespace Tests
 				Assert.Equal(new byte[] { 0, 4, 0, 0xA1, 0xA2, 0xA3, 0xA4, 0xFF }, frames.Single(f => f[0] == 0x44).Skip(2).Take(8));
 				Assert.Equal(new byte[] { 7, 8, 0, 5, 6, 3, 2, 1, 4 }, frames.Where(f => f[0] == 0x22).Select(f => f[2]));
 				Assert.All(frames.Where(f => f[0] == 0x22), f => Assert.Equal(new byte[] { 6, 0, 0x51, 0x52, 0xFF }, f.Skip(3).Take(5)));
+				Assert.Equal(61, frames.SkipWhile(f => f[0] != 0x44).Count(f => f[0] == 0x1D));
 				Assert.Equal(new byte[] { 0x1E, 1, 120 }, frames.Last());
 			});
+		}
+
+		// The install assistant's firmware check page on the stand-in's old Colorflex firmware (stamp
+		// minutes under 30): of the newer files it picks the Colorflex ones, asks no model question
+		// and offers the update.
+		[Fact]
+		public void FirmwareCheckPagePicksTheFilesOfTheConnectedModel()
+		{
+			WithPrintMate((screen, toolBar, received) =>
+			{
+				myConstants.folderProgramRoot = TempDir("dpCheck");
+				foreach (string stamp in new[] { "01022601", "01022631" })
+				{
+					File.WriteAllText(myConstants.folderProgramRoot + "PMSYS_" + stamp + ".hex", ":00000001FF\n");
+					File.WriteAllText(myConstants.folderProgramRoot + "PMAXIS_" + stamp + ".hex", ":00000001FF\n");
+				}
+				List<string> asked = new List<string>();
+				System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 };
+				answer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) { asked.Add(f.Text); f.Close(); } };
+				answer.Start();
+				Form form = new Form();
+				installStep3 page = new installStep3(new Button());
+				form.Controls.Add(page);
+				form.Show();
+				Application.DoEvents();
+				answer.Stop();
+				form.Dispose();
+				Assert.Empty(asked);
+				Assert.Equal("01022601", page.GetSystemVersion());
+				Assert.Equal("01022601", page.GetAxisVersion());
+				Assert.Equal(installStep3.STATUS_BOTH, page.GetStatus());
+			});
+		}
+
+		// A Windows printer template whose printer is "PrintMate" prints every row of its queue on
+		// the PrintMate; with no Hopper column a row's next hopper is 100, as for the last one.
+		[Fact]
+		public void WindowsPrinterTemplateOnThePrintMatePrintsEveryRow()
+		{
+			WithPrintMate((screen, toolBar, received) =>
+			{
+				screen.tscb.SelectedItem = "WP label";
+				ControlUserLabel label = screen.GetCurrentUserControl();
+				label.AutoPrint = true;
+				foreach (string caseNo in new[] { "W-1", "W-2" })
+				{
+					label.GetControl("CaseNo").Text = caseNo;
+					Item.SetValue("CaseNo", caseNo);
+					label.doAdd();
+				}
+				label.ButtonClicked(new ToolStripButton { Name = "A1Print" });
+				Wait(() => ControlMultiLabel.GetBottomRecord(ControlUserLabel.TAB_PRINT) == null, 30);
+				Assert.Null(ControlMultiLabel.GetBottomRecord(ControlUserLabel.TAB_PRINT));
+				Assert.Equal(new[] { 100, 100 }, Frames(received).Where(f => f[0] == 0x27).Select(f => (int)f[3]));
+			}, "<template><name>WP label</name><id>4</id><deviceType>WindowsPrinter</deviceType><defaultPrinter>PrintMate</defaultPrinter><field><name>CaseNo</name><id>0</id><itemID>40</itemID>" +
+				"<font><family>Arial</family><size>8</size></font><locationx>15</locationx><locationy>10</locationy><width>130</width><height>14</height></field></template>");
 		}
 
 		// On a Slidemate the dongle check refuses before anything is drawn or sent, even when printing to the
