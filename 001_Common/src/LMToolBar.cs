@@ -24,7 +24,8 @@ namespace Common {
 		public override void Reset(bool large) {
 			base.Reset(large);
 			ClearButtons();
-			tb.ImageList = il;
+			if(tb != null)
+				tb.ImageList = il;
 		}
 
 		public void Enable(bool enable) {
