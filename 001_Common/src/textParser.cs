@@ -93,8 +93,10 @@ namespace Common {
 		public static string FromArray(ArrayList array, string delim) {
 			string s = "";
 			if(array != null) {
+				bool first = true;
 				foreach(string s0 in array) {
-					if(s != "") s+= delim;
+					if(!first) s+= delim;
+					first = false;
 					s += s0;
 				}
 			}
