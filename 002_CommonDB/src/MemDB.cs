@@ -167,6 +167,7 @@ namespace CommonDB
 			myTable.Rows.Clear();
 			hiddenVals.Clear();
 			keys.Clear();
+			keys1.Clear();
 			}
 
 		public int GetRowCount()
