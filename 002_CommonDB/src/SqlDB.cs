@@ -1014,7 +1014,7 @@ namespace CommonDB
 			if(index != -1)
 				{
 				data = sqlRead.GetDataTypeName(index);
-				if(data == "int" || data == "integer")
+				if(data == "int" || data == "integer" || data == "DBTYPE_I4")
 					{
 					val = sqlRead.GetInt32(index);
 					s = string.Format("{0}", val);
@@ -1041,6 +1041,7 @@ namespace CommonDB
 					{
 					case "int":
 					case "integer":
+					case "DBTYPE_I4":
 						val = sqlRead.GetInt32(index);
 						s = string.Format("{0}", val);
 						result = true;
