@@ -1454,6 +1454,7 @@ namespace SyriRix
                                         if (IsCommand(code))
                                         {
                                             bfs.NewCode(code);
+                                            retVal = true;
                                         }
                                         else
                                         switch (cd.Parser)
