@@ -189,11 +189,13 @@ namespace melroTia
 
         /// <summary>
         /// "None" gives no parser, "Use Rules" picks one by the current code, and anything else is
-        /// taken as a parser name. Needs function to be set.
+        /// taken as a parser name. Without a function there is no parser.
         /// </summary>
         public Parser GetParser()
         {
             Parser parser = null;
+
+            if (function == null) return parser;
 
             switch (function.DefaultParser)
             {
