@@ -95,7 +95,8 @@ namespace melroTia
 			// Walks from oldest to newest, since each row is added at the top.
 			for(int i=records.Count-1; i>=0;i--)
 			{
-				record = GetRecord(i);
+				record = new itemVal();
+				record.fromString((string)records[i]);
 				addRecord(record);
 			}
 		}
