@@ -248,6 +248,20 @@ namespace melroTia
 				if (txt != null) subAccount = txt.Text;
 			}
 
+			// Copy the edited text back into the record. Keys are numeric item ids.
+			foreach (itemVal.itemval i in record.list)
+			{
+				try
+				{
+					string name = Item.list.GetName(int.Parse(i.item));
+					TextBox edit = mc.GetControl(name) as TextBox;
+					if (edit != null) i.val = edit.Text;
+				}
+				catch
+				{
+				}
+			}
+
 			DialogResult = DialogResult.OK;
 			Close();
 		}
