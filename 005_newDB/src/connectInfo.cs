@@ -196,8 +196,6 @@ namespace newDB
   
 		public bool CreateDatabase()
         {
-            userName = "alice";
-            password = "pass";
             databaseName = "account_" + userName;
             type = DATABASE_TYPE_SQL;
 			
@@ -219,10 +217,8 @@ namespace newDB
 
 				cs = cs + ";Database=" + databaseName;
 
-				AddLogin(userName, password, databaseName, cs);
-				GrantDBAccess(userName, cs);
-
-				result = true;
+				result = AddLogin(userName, password, databaseName, cs)
+					&& GrantDBAccess(userName, cs);
 			}
 			catch (Exception e)
 			{
@@ -238,7 +234,7 @@ namespace newDB
 
 		public string GetServerConnectString()
 		{
-			return string.Format("data source={0};user id={1};password={2}; Connection Timeout=5", "203.0.113.10", "sa", "<password>");
+			return string.Format("data source={0};user id={1};password={2}; Connection Timeout=5", "203.0.113.10", adminUsername, adminPassword);
 		}
 
 		public string ipAddress = "";
@@ -246,8 +242,8 @@ namespace newDB
 		public string password = "";
 		public string databaseName = "";
 		public string accountid = "";
-        public string adminUsername = "";
-        public string adminPassword = "";
+        public string adminUsername = "sa";
+        public string adminPassword = "<password>";
 
 		public override string GetConnectString()
 		{
