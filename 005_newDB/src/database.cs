@@ -309,12 +309,12 @@ namespace newDB
 			{
 				if (ConnectionInfo.connectionData.GetType() == typeof(ConnectionInfoAccess))
 				{
-					db = new AccessDB(Database.TYPE_SYSTEM);
+					db = new AccessDB(Database.TYPE_DATA);
 				}
 
 				if (ConnectionInfo.connectionData.GetType() == typeof(ConnectionInfoSQL))
 				{
-					db = new SQLDB(Database.TYPE_SYSTEM);
+					db = new SQLDB(Database.TYPE_DATA);
 				}
 
 				if (db == null) return false;
