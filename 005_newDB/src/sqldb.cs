@@ -163,6 +163,7 @@ namespace newDB
 				result = false;
 			}
 			updateState();
+			if (!result) sqlConn.Close();
 
 			return result;
 		}
