@@ -35,8 +35,8 @@ namespace newDB
 				if(db == null) return false;
 			}
 
-			// Also true when no system connection info is set and db is still null.
-			return true;
+			// False when no system connection info is set and db is still null.
+			return db != null;
 		}
 
 		static public bool CreateTable()
