@@ -366,7 +366,7 @@ namespace ObjectCollections
 				string xml = "";
 				if(tableConfig.GetData(10, ref xml))
 				{
-					ASCIIEncoding encoder = new ASCIIEncoding();
+					UTF8Encoding encoder = new UTF8Encoding(false);
 					File.WriteAllBytes(XMLSyncFile, encoder.GetBytes(xml));
 					return(true);
 				}
@@ -390,7 +390,7 @@ namespace ObjectCollections
 				string xml = "";
 				if(tableConfig.GetData(10, ref xml))
 				{
-					ASCIIEncoding encoder = new ASCIIEncoding();
+					UTF8Encoding encoder = new UTF8Encoding(false);
 					File.WriteAllBytes(XMLFile, encoder.GetBytes(xml));
 					return(true);
 				}
