@@ -191,7 +191,7 @@ namespace ObjectCollections
 
                 //build delimeter
                 ArrayList delms = new ArrayList();
-                foreach (string ds in this.Mode)
+                foreach (string ds in this.Mode ?? new string[0])
                 {
                     switch (ds)
                     {
@@ -280,7 +280,7 @@ namespace ObjectCollections
                 if (this.serialPort.BytesToRead == this.lastBytesToRead)
                 {
                     this.lastBytesToRead  = -1;
-                    if(this.Mode.Length > 0)
+                    if(this.Mode != null && this.Mode.Length > 0)
                     {
                         // Only the first delimiter entry decides how a code ends here.
                         switch(this.Mode[0])	//use only first mode
@@ -319,10 +319,14 @@ namespace ObjectCollections
                                 try
                                 {
                                     code = code + this.serialPort.ReadExisting();
-                                    // Waits Timeout ms; if nothing more arrived the code counts as
-                                    // complete, otherwise newCode stays false and the text read is
-                                    // not kept.
+                                    // Waits Timeout ms and keeps reading while more arrives; once
+                                    // nothing more arrived the code counts as complete.
                                     Thread.Sleep(Timeout);	
+                                    while (this.serialPort.BytesToRead > 0)
+                                    {
+                                        code = code + this.serialPort.ReadExisting();
+                                        Thread.Sleep(Timeout);
+                                    }
                                     if (this.serialPort.BytesToRead == 0)
                                     {
 									    newCode = true;
@@ -401,8 +405,8 @@ namespace ObjectCollections
                     }
                     break;
                 case PARITY_MARK:
-                    // Mark is mapped to Even parity here, not Parity.Mark.
-                    this.serialPort.Parity = System.IO.Ports.Parity.Even;
+                    // Mark is mapped to Parity.Mark.
+                    this.serialPort.Parity = System.IO.Ports.Parity.Mark;
                     break;
                 case PARITY_NONE:
                     this.serialPort.Parity = System.IO.Ports.Parity.None;
