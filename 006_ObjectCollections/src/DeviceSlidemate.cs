@@ -199,7 +199,7 @@ namespace ObjectCollections
                     }
                     while (!ok);
                     mSocket.Close();
-                    if (ok) ret = 0;
+                    if (ok && print.Length > 0) ret = 1;
                 }
                 else
                 {
