@@ -502,9 +502,10 @@ namespace ObjectCollections
 					c = new Command(29);
 					c.Add(3);
 					c.Add(propertyID);
-					// When property 86 is "2" the sign of value is flipped before it is sent, and
-					// that flipped value is also kept for the delta below.
-					if (PrintMate.properties.GetVal(86) == "2") value = (short) -value;	// Reverse direction of encoders
+					// When property 86 is "2" value is set to the negated number in the text box
+					// before it is sent, and that value is also kept for the delta below.
+					short typed;
+					if (PrintMate.properties.GetVal(86) == "2" && short.TryParse(txtValue.Text, out typed)) value = (short) -typed;	// Reverse direction of encoders
 					c.Add(value);
 					PrintMate.doCommandWait(c);
 
@@ -569,6 +570,8 @@ namespace ObjectCollections
 					break;
 
 				case 26:
+				case 28:
+				case 30:
 				case 32:
 				case 34:
 				case 40:
@@ -581,6 +584,8 @@ namespace ObjectCollections
 				case 54:
 				case 56:
 				case 58:
+				case 66:
+				case 68:
 				case 92:
 				case 94:
 				case 98:
