@@ -132,8 +132,8 @@ namespace ObjectCollections
 				string xml = "";
 				if (tableConfig.GetData(tableConfig.DATA_TYPE_FUNCTION,ref xml))
 				{
-					// ASCII encoding writes any non-ASCII character as '?'.
-					System.Text.ASCIIEncoding ae = new System.Text.ASCIIEncoding();
+					// UTF-8 encoding keeps non-ASCII characters intact.
+					System.Text.UTF8Encoding ae = new System.Text.UTF8Encoding();
 					File.WriteAllBytes(XMLSyncFile,ae.GetBytes(xml));
 					return true;
 				}
@@ -179,8 +179,8 @@ namespace ObjectCollections
 
 		static public void LoadAll()
 		{
-			// Cleared first, so a missing or unreadable file leaves the list empty. An exception
-			// part way through keeps the functions already loaded and drops the rest.
+			// Cleared first, so a missing or unreadable file leaves the list empty. A function
+			// that fails to parse does not stop the remaining functions from loading.
 			list.Clear();
 			if (File.Exists(XMLFile)) 
 			{
@@ -212,7 +212,7 @@ namespace ObjectCollections
 							// Added before FromXML, so a function that then fails to parse stays
 							// in the list with partial settings.
 							list.Add(thisFunction);
-							thisFunction.FromXML(node);
+							try{thisFunction.FromXML(node);}catch{}
 						}
 					}
 				} 
@@ -310,8 +310,8 @@ namespace ObjectCollections
 				switch(node.Name)
 				{
 					case "resetAfterAdd":
-						// Not guarded: a bad value throws, which LoadAll catches and then stops
-						// loading.
+						// Not guarded: a bad value throws, which LoadAll catches before moving
+						// on to the next function.
 						this.resetAfterAdd = bool.Parse(node.InnerText);
 						break;
 					case "functionItem":
