@@ -313,20 +313,18 @@ namespace ObjectCollections
                     foreach (string fname in fnames)
                     {
                         // Sorting needs names that end in "_<digits>.<ext>"; otherwise long.Parse
-                        // throws. For example, "_637.txt" gives 637. Names are rebuilt as
-                        // path\_<id>.txt in numeric order, so 9 comes before 10.
+                        // throws. For example, "_637.txt" gives 637. The files are returned in
+                        // numeric order of id, so 9 comes before 10.
                         firstIndex = fname.LastIndexOf("_");
                         endIndex = fname.LastIndexOf(".");
                         sid = fname.Substring(firstIndex + 1, endIndex - firstIndex-1);
                         ids.Add(long.Parse(sid));
                     }
-                    ids.Sort();
+                    long[] keys = (long[])ids.ToArray(typeof(long));
+                    string[] sorted = (string[])fnames.ToArray(typeof(string));
+                    Array.Sort(keys, sorted);
                     fnames.Clear();
-                    foreach (long id in ids)
-                    {
-                        sid = path + "\\_" + id.ToString() + ".txt";
-                        fnames.Add(sid);
-                    }
+                    fnames.AddRange(sorted);
                 }
             }
             return fnames;
