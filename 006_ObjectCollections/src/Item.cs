@@ -622,7 +622,7 @@ namespace ObjectCollections
 		public static void LoadAll()
 		{
 			// The list is cleared first, so a missing or unreadable file leaves it empty; a parse
-			// error partway keeps the items read before it, since the catch swallows the error.
+			// error partway keeps the items read before it, and a warning is shown.
 			list.Clear();
 
 			if(File.Exists(XMLFile))
@@ -646,8 +646,9 @@ namespace ObjectCollections
 						list.Add(i);
 					}
 				}
-				catch
+				catch(Exception ex)
 				{
+					MessageBox.Show("Error loading items: " + ex.Message,"Warning",MessageBoxButtons.OK,MessageBoxIcon.Warning);
 				}
 			}
 		}
