@@ -109,11 +109,10 @@ namespace ObjectCollections
                     // With no resolver, external DTDs and entities are not fetched while parsing.
                     doc.XmlResolver = null;
                     doc.Load(XMLFile);
-                    // Child 1 is taken as the root element, which holds when the file begins with
-                    // an XML declaration.
-                    if (doc.ChildNodes.Count > 1)
+                    // The document element is taken as the root, whatever precedes it in the file.
+                    if (doc.DocumentElement != null)
                     {
-                        strings.FromXMLLanguage(doc.ChildNodes[1]);
+                        strings.FromXMLLanguage(doc.DocumentElement);
                         loaded = true;
                     }
                     return true;
