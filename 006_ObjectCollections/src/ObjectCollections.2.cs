@@ -157,7 +157,12 @@ namespace ObjectCollections
             { 
                 incrementSource = value;
                 foreach (AutoBase ab in abc.list)
+                {
                     ab.groupIncSrc = value;
+                    if (ab.GetType() == typeof(AutoLink))
+                        foreach (AutoInc ai in ((AutoLink)ab).aic.list)
+                            ai.groupIncSrc = value;
+                }
             }
         }
 
@@ -1164,7 +1169,7 @@ namespace ObjectCollections
                         index--;
                     }
                     s = "";
-                    if (dobigInc)
+                    if (dobigInc || (record.Length == 0))
                     {
                         // The string may grow by one character only while it is shorter than
                         // length. With length 3, "99" becomes "100", but "999" reports failure. A
@@ -1206,9 +1211,9 @@ namespace ObjectCollections
                 case INC_THROUGH_LIST:
                     back = true;
 
-                    // data is null until IncList is set or loaded from XML, and nothing here
-                    // guards against that. An empty list always fails.
-                    if (data.Length > 0)
+                    // data is null until IncList is set or loaded from XML. A null or empty list
+                    // always fails.
+                    if ((data != null) && (data.Length > 0))
                     {
                         int i = 0;
                         // A value missing from the list leaves i at data.Length, so the step
