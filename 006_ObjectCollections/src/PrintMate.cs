@@ -582,7 +582,10 @@ namespace ObjectCollections
 					retVal = SendCommandReturnByte(cmd.buffer, 100, ref returnByte);
 					cp.Close();
 
-					properties.SetVal(""+property, ""+val);
+					string strVal = val.ToString();
+					if (!Common.Command.IsPropertySigned(property))
+						strVal = ((ushort)val).ToString();
+					properties.SetVal(""+property, strVal);
 				}
 			}
 			return retVal;
