@@ -327,7 +327,7 @@ namespace ObjectCollections
                     txtValue.Text = s;
                     txtValue.BackColor = Color.DarkGray;
                 }
-                return false;
+                return true;
             }
             else
             { 
