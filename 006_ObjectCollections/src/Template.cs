@@ -810,6 +810,16 @@ namespace ObjectCollections
         static public void LoadAll()
         {
             loading = true;
+            if (panel != null)
+            {
+                foreach (Template old in list)
+                {
+                    panel.Paint -= new PaintEventHandler(old.panel_Paint);
+                    panel.MouseMove -= new MouseEventHandler(old.panel_MouseMove);
+                    panel.MouseDown -= new MouseEventHandler(old.panel_MouseDown);
+                    panel.MouseUp -= new MouseEventHandler(old.panel_MouseUp);
+                }
+            }
             list.Clear();
             if (File.Exists(XMLFile))
             {
@@ -912,7 +922,7 @@ namespace ObjectCollections
 
         public virtual void InvalidateField(lblField fld)
         {
-            InvalidateField(fld);
+            InvalidateField(fld, 0);
         }
 
         public virtual void InvalidateField(lblField fld, int clr)
