@@ -200,7 +200,10 @@ namespace ObjectCollections
 			XmlNode xe = xd.CreateNode(XmlNodeType.Element, "userConfig", "");
 			xd.AppendChild(xe);
 			
-			ConfigToXML(ref xd, ref xe);
+			lock(locked)
+			{
+				ConfigToXML(ref xd, ref xe);
+			}
 			
 			xd.Save (configXMLFile);
             if (Version.Vers == Version.VERSION_TALVERIO)
