@@ -1038,8 +1038,7 @@ namespace ObjectCollections
                     byte opStatus = 0;//returned from printmate
                     // Loops until the device reports status 1. A status that is neither 1 nor 2
                     // leaves the loop only when the user chooses Cancel; Retry sends command 39
-                    // again. If the device cannot be opened, nothing here changes, so the loop
-                    // runs again.
+                    // again. If the device cannot be opened, the loop ends and 2 is returned.
                     do
                     {
                         // Check hopper not empty, this sets not initialised error (no connection) so not interfering with retries - that only works on cassette empty bit
@@ -1142,6 +1141,11 @@ namespace ObjectCollections
                                 }
 
                             }
+                        }
+                        else
+                        {
+                            PrintMate.Close();
+                            return 2;
                         }
 
                     } while (!terminate);
