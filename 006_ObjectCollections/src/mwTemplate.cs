@@ -342,20 +342,22 @@ namespace ObjectCollections
 											current = fldAbove;
 									}
 								}
+								else
+									contFlag = false;
 							}
 						} while (contFlag);
 					}
 
 					if (!gotSpace)
 					{
-						//find smallest bottom of placed fields and
+						//find largest bottom of placed fields and
 						//position under them
 						int route = 0;
 						foreach (mwField fld in fldsInOrder)
 						{
 							if (fld.placed)
 							{
-								if (System.Convert.ToInt32(fld.Bottom) < route)
+								if (System.Convert.ToInt32(fld.Bottom) > route)
 									route = System.Convert.ToInt32(fld.Bottom);
 							}
 						}
