@@ -118,7 +118,7 @@ namespace ObjectCollections
             Bitmap bmap = new Bitmap(b.Width, 48);
             Graphics gr = Graphics.FromImage(bmap);
             gr.DrawImage(b, 0, 0);
-            for (byte i = 0; i < b.Width; i++)
+            for (int i = 0; i < b.Width; i++)
             {
                 // Runs from the bottom row upward, so each source row j-9 is read before it is
                 // overwritten. For example, row 41 takes row 32 before row 32 itself takes row 23.
@@ -223,7 +223,7 @@ namespace ObjectCollections
         {
             if (PrintMate.Open())
             {
-                if (SendPrintMateData())
+                if (SendPrintMateData() && PrintMate.Open())
                 {
                     Common.Command com = new Common.Command(CommandSetCommand);
                     com.Add(CommandHopperHeadMove);
@@ -233,8 +233,8 @@ namespace ObjectCollections
                     byte flag = 0;
                     // The byte returned by the printer is read but does not change the result.
                     PrintMate.SendCommandReturnByte(com.buffer, Common.Command.COMMAND_WAIT_MILLIS_1S, ref flag);
-                    // Closed here as well as in SendPrintMateData; the head-move command is sent
-                    // after that first close.
+                    // Closed here as well as in SendPrintMateData; the port is reopened after that
+                    // first close so the head-move command can be sent.
                     PrintMate.Close();
                     return true;
                 }
