@@ -574,9 +574,9 @@ namespace ObjectCollections
 
 			Item item = GetColumnItem(e.RowIndex, e.ColumnIndex);
 
-			// GetColumnItem returns null for a column with no matching Item, so this line assumes
-			// every editable column maps to an Item.
-			if (item.ControlType == "DropDown")
+			// GetColumnItem returns null for a column with no matching Item, and such a column
+			// gets no drop-down.
+			if (item != null && item.ControlType == "DropDown")
 			{
 
 				DataGridViewCell cell = null;
