@@ -1649,9 +1649,9 @@ namespace ObjectCollections
                         else
                         {
                             ArrayList ar = new ArrayList();
-                            // This locks on the grid object itself, not on printLock, so it does
-                            // not keep out other code that guards the Print grid with printLock.
-                            lock (print)
+                            // This takes printLock, the same lock other code uses to guard the
+                            // Print grid.
+                            lock (printLock)
                             {
                                 ar = print.GetAllRows();
                             }
@@ -1732,6 +1732,12 @@ namespace ObjectCollections
                                                 MoveRecordTo(1, 2, (DateTime)allSelected[0], true);
                                                 allSelected.RemoveAt(0);
                                                 IsSecondPrintCycleInRecord = true;
+                                                if (allSelected.Count == 0)
+                                                {
+                                                    Printing = false;
+                                                    setPrintText(Language.GetVal("A1Print"));
+                                                    record = null;
+                                                }
                                                 break;
                                             default: //Stop Printing
                                                 record = null;
