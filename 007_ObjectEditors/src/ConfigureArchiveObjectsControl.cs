@@ -63,9 +63,9 @@ namespace ObjectEditors
                         // ID is worked out with the new entry already present.
                         ArchiveObject.list.Add(newObject);
                         newObject.id = ArchiveObject.list.GetNextID();
-                        // The name is not checked for being empty or a duplicate, and Remove later
-                        // finds objects by name, so duplicates resolve to whichever match FromName
-                        // returns.
+                        // The name is not checked for being empty or a duplicate; Remove finds
+                        // objects by the node's id, so duplicate names do not change which one
+                        // is removed.
                         newObject.Name = getObjectName.txtString.Text;
                         currentObject = newObject;
                         RedrawTree();
@@ -77,9 +77,8 @@ namespace ObjectEditors
                     if (selected == null)
                         return;
 
-                    // Looked up by displayed text, while selection uses the node's Name, which
-                    // holds the id.
-                    ArchiveObject a = (ArchiveObject)ArchiveObject.list.FromName(selected.Text);
+                    // Looked up by the node's Name, which holds the id, as selection does.
+                    ArchiveObject a = (ArchiveObject)ArchiveObject.list.FromID(selected.Name.ToString());
                     if (a != null)
                     {
                         string msg = "Remove ArchiveObject:" + a.Name + "?";
