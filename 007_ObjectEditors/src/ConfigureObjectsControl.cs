@@ -110,9 +110,9 @@ namespace ObjectEditors
 					treeNode = tvObjects.SelectedNode;
 					if (treeNode == null) return;
 
-					// Lookup is by node text (the name), not by the id key, so objects with the
-					// same name resolve to whichever FromName returns.
-					Object objToRemove = (Object)Object.list.FromName(treeNode.Text);
+					// Lookup is by the node's id key, not by its text (the name), so objects with
+					// the same name stay distinct.
+					Object objToRemove = (Object)Object.list.FromID(treeNode.Name.ToString());
 
 					if (objToRemove != null)
 					{
