@@ -340,9 +340,9 @@ namespace ObjectEditors
     }
     public void RemoveProcessor()
     {
-        // The code processor is the root of the chain and is never removed. The current processor
-        // is assumed to have a parent.
-        if (Processor.currentProcessor != Processor.codeProcessor)
+        // The code processor is the root of the chain and is never removed. A current processor
+        // without a parent is a root and is left in place.
+        if (Processor.currentProcessor != Processor.codeProcessor && Processor.currentProcessor != null && Processor.currentProcessor.parentProcessor != null)
         {
             Processor myProc = Processor.currentProcessor;
             Processor pProc = myProc.parentProcessor;
