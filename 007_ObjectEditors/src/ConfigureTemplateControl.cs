@@ -658,6 +658,8 @@ namespace ObjectEditors
             {
                 case "Autos":
                 {
+                    if (ObjectCollections.Template.currentTemplate == null)
+                        return;
                     ArrayList autoFieldNames = ObjectCollections.Template.currentTemplate.GetAutoFields();
                     if (autoFieldNames.Count > 0)
                     {
@@ -1977,11 +1979,18 @@ namespace ObjectEditors
                                 return;
                             }
 
-                            // Imports always build an lblTemplate whatever the XML holds. The node
+                            // Imports are read first into an lblTemplate, then rebuilt as the
+                            // class matching the XML's DeviceType. The node
                             // is added at the tree root, not under a group node.
-                            lblTemplate t = new lblTemplate();
+                            ObjectCollections.Template t = new lblTemplate();
 
                             t.FromXMLString(xmlString);
+                            ObjectCollections.Template typed = ObjectCollections.Template.CreateTemplate(t.DeviceType);
+                            if (typed != null)
+                            {
+                                typed.FromXMLString(xmlString);
+                                t = typed;
+                            }
 
                             TreeNode tn = new TreeNode(name);
                             tn.Tag = (object)TREE_TAG_TEMPLATE;
