@@ -58,7 +58,7 @@ namespace ObjectEditors
 
       tvAutos.Nodes.Clear();
       // The Normal group node is always created first, even when no field belongs to it. Its Tag
-      // is a new AutoGroup rather than one from agc.
+      // is a new AutoGroup until the Normal group from agc, if there is one, replaces it below.
       TreeNode tngroup = new TreeNode("Normal");
       tngroup.Name = "Normal";
       tngroup.Tag = new ObjectCollections.AutoGroup("Normal");
@@ -78,7 +78,10 @@ namespace ObjectEditors
           // above, which is found by name.
           TreeNode[] ff = tvAutos.Nodes.Find("Normal", true);
           if (ff.Length == 1)
+          {
             tngroup = ff[0];
+            tngroup.Tag = ag;
+          }
         }
 
         ObjectCollections.AutoBaseCollection abc = ag.GetGroupItems();
