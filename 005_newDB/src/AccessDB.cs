@@ -62,6 +62,7 @@ namespace newDB
 				errorString = ex.ToString();
 				result = false;
 			}
+			if (!result) sqlConn.Close();
 			return result;
 		}
 
