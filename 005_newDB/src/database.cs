@@ -214,7 +214,7 @@ namespace newDB
 				if (db == null) return false;
 			}
 
-			return true;
+			return db != null;
 		}
 
 		public static bool CreateTable()
@@ -320,7 +320,7 @@ namespace newDB
 				if (db == null) return false;
 			}
 
-			return true;
+			return db != null;
 		}
 
 		public bool CreateTable()
