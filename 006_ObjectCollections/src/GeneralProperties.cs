@@ -318,7 +318,7 @@ namespace ObjectCollections
                 string strData = "";
                 if (newDB.tableConfig.GetData(newDB.tableConfig.DATA_TYPE_GENERAL, ref strData))
                 {
-                    ASCIIEncoding asen = new ASCIIEncoding();
+                    UTF8Encoding asen = new UTF8Encoding();
                     File.WriteAllBytes(XMLSyncFile, asen.GetBytes(strData));
                     return true;
                 }

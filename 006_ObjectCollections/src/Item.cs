@@ -566,9 +566,8 @@ namespace ObjectCollections
 				
 				if(newDB.tableConfig.GetData(13,ref returnDataString))
 				{
-					ASCIIEncoding ascii = new ASCIIEncoding();
-					// Written as ASCII, so characters outside ASCII are not kept in the sync file.
-					System.IO.File.WriteAllBytes(XMLSyncFile,ascii.GetBytes(returnDataString));
+					UTF8Encoding utf8 = new UTF8Encoding();
+					System.IO.File.WriteAllBytes(XMLSyncFile,utf8.GetBytes(returnDataString));
 					return true;
 				}
 			}

@@ -44,7 +44,7 @@ namespace ObjectCollections
         {
             bool sync = force;
             string data;
-            ASCIIEncoding enc;
+            UTF8Encoding enc;
 
             if (sync == false)
             {
@@ -57,7 +57,7 @@ namespace ObjectCollections
                 data = "";
                 if (newDB.tableConfig.GetData(11, ref data))
                 {
-                    enc = new ASCIIEncoding();
+                    enc = new UTF8Encoding();
                     File.WriteAllBytes(Moniter.XMLSyncFile, enc.GetBytes(data));
                     return true;
                 }
@@ -70,7 +70,7 @@ namespace ObjectCollections
         {
             bool sync = force;
             string data;
-            ASCIIEncoding enc;
+            UTF8Encoding enc;
 
             if (sync == false)
             {
@@ -83,7 +83,7 @@ namespace ObjectCollections
                 data = "";
                 if (newDB.tableConfig.GetData(11, ref data))
                 {
-                    enc = new ASCIIEncoding();
+                    enc = new UTF8Encoding();
                     File.WriteAllBytes(Moniter.XMLFile, enc.GetBytes(data));
                     return true;
                 }

@@ -187,7 +187,7 @@ namespace ObjectCollections
 
 				if(tableConfig.GetData(14, ref xml))
 				{
-					ASCIIEncoding encoder = new ASCIIEncoding();
+					UTF8Encoding encoder = new UTF8Encoding();
 					File.WriteAllBytes(XMLSyncFile, encoder.GetBytes(xml));
 					return(true);
 				}

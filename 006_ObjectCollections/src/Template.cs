@@ -726,10 +726,8 @@ namespace ObjectCollections
                 string config = "";
                 if (newDB.tableConfig.GetData(newDB.tableConfig.DATA_TYPE_TEMPLATE, ref config))
                 {
-                    // ASCII encoding turns any non-ASCII character in the stored config into '?',
-                    // so template text outside ASCII does not survive this sync.
-                    System.Text.ASCIIEncoding ascii = new ASCIIEncoding();
-                    File.WriteAllBytes(Template.XMLSyncFile, ascii.GetBytes(config));
+                    System.Text.UTF8Encoding utf8 = new UTF8Encoding();
+                    File.WriteAllBytes(Template.XMLSyncFile, utf8.GetBytes(config));
                     return true;
                 }
             }

@@ -243,7 +243,7 @@ namespace ObjectCollections
                     string strData = "";
                     if (newDB.tableUserConfig.GetData(Account.thisSubAccount.id, id, ref strData))
                     {
-                        System.Text.ASCIIEncoding asen = new System.Text.ASCIIEncoding();
+                        System.Text.UTF8Encoding asen = new System.Text.UTF8Encoding();
                         System.IO.File.WriteAllBytes(configXMLFile, asen.GetBytes(strData));
                     }
                 }
