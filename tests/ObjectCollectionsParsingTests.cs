@@ -8,8 +8,8 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// Scanned codes turned into item values by the parsers, the microwriter output of a record,
-	/// and barcode fields drawn for a label.
+	/// Scanned codes turned into item values by the parsers, the microwriter output and layout of a
+	/// record, a label range's count, and barcode fields drawn for a label.
 	/// </summary>
 	public class ObjectCollectionsParsingTests
 	{
@@ -165,6 +165,51 @@ namespace Tests
 			{
 				Template.currentTemplate = saved;
 			}
+		}
+
+		// Microwriter fields flow beside and under each other. A field with nothing to the left of
+		// its probe point, or with no room beside the one before, goes under the lowest placed
+		// field at the left edge.
+		[Fact]
+		public void MicrowriterLayoutPutsAFieldWithNoRoomUnderThePlacedFields()
+		{
+			mwTemplate t = new mwTemplate();
+			int[] heights = { 10, 9, 5, 5, 6 };
+			string[] positions = { mwField.POSITION_START_NEW_LINE, mwField.POSITION_KEEP_WITH_LAST,
+				mwField.POSITION_START_NEW_LINE, mwField.POSITION_START_NEW_LINE, mwField.POSITION_KEEP_WITH_LAST };
+			for (int i = 0; i < heights.Length; i++)
+			{
+				mwField f = MwField("F" + i, i, positions[i], mwField.FONT1);
+				f.Barcode.Type = Barcode.BARCODE_DATAMATRIX;
+				f.Barcode.Data = "{F" + i + "}";
+				f.Width = 20;
+				f.Height = heights[i];
+				t.fields.Add(f);
+			}
+
+			System.Threading.Thread layout = new System.Threading.Thread(() => t.CalcPositions(200));
+			layout.IsBackground = true;
+			layout.Start();
+			Assert.True(layout.Join(5000), "the layout never ends");
+			Assert.Equal(new PointF(20, 9), new PointF(t.fields[2].Left, t.fields[2].Top));
+			Assert.Equal(new PointF(0, 14), new PointF(t.fields[3].Left, t.fields[3].Top));
+			Assert.Equal(new PointF(0, 19), new PointF(t.fields[4].Left, t.fields[4].Top));
+		}
+
+		// A label range counts its labels from From to To; with From cleared the count fails
+		// instead of stepping for ever.
+		[Fact]
+		public void RangeCountFailsWhenFromIsEmpty()
+		{
+			AutoInc range = new AutoInc();
+			range.txtFrom = new System.Windows.Forms.TextBox { Text = "" };
+			range.txtTo = new System.Windows.Forms.TextBox { Text = "5" };
+			int count = 0;
+			System.Threading.Thread counting = new System.Threading.Thread(() => count = range.Count());
+			counting.IsBackground = true;
+			counting.Start();
+			Assert.True(counting.Join(5000), "the count never ends");
+			Assert.Equal(-1, count);
 		}
 
 		static mwField MwField(string name, int order, string position, string font)
