@@ -47,7 +47,7 @@ namespace Tests
 			File.WriteAllText(cfg + "functions.xml", File.ReadAllText(cfg + "functions.xml").Replace("</functions>",
 				"<function><name>Store</name><id>2</id><type>Archive</type><defaultParser>0</defaultParser></function></functions>"));
 			File.WriteAllText(cfg + "moniterInfo.xml", File.ReadAllText(cfg + "moniterInfo.xml").Replace("/usr/share/Brimerel/LabWriter/", dir));
-			StartUp();
+			OperatorScreensTests.StartUp();
 
 			// run.sh's C# shell script, on this configuration
 			string sh = File.ReadAllText(Path.Combine(root, "run.sh"));
@@ -62,19 +62,6 @@ namespace Tests
 				p.WaitForExit();
 				Assert.Equal(0, p.ExitCode);
 			}
-		}
-
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		static void StartUp()
-		{
-			myObjectBase.LoadLocalInfo();
-			Moniter.LoadAll();
-			Account.LoadAll();
-			Moniter.thisMoniter = (Moniter)Moniter.list.FromID(myObjectBase.moniterID);
-			Account.thisSubAccount = (SubAccount)Account.thisAccount.subAccounts.FromID(Moniter.thisMoniter.subAccountID);
-			Synchronise.syncConfig.LoadConfig();
-			Moniter.thisMoniter.loggedInUsername = "operator";
-			Manage.InitToolBar(new ToolStrip());
 		}
 
 		public void Dispose()

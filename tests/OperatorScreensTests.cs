@@ -61,7 +61,7 @@ namespace Tests
 		// syriRix start-up (startupTimer_Tick, finishStart) for the operator; a method of its own so
 		// Moniter's status icons load after folderImages is set.
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		static void StartUp()
+		internal static void StartUp()
 		{
 			myObjectBase.LoadLocalInfo();
 			Moniter.LoadAll();
