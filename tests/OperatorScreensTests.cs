@@ -118,6 +118,24 @@ namespace Tests
 			screen.CloseControl();
 		}
 
+		// On the first use of the function (no saved options) the form keeps its preselected hopper;
+		// a set-item scan fills a combo left empty; the print-state timer ends with the form.
+		[Fact]
+		public void LabelFormKeepsItsDefaultsAndTakesASetItemScan()
+		{
+			((User)Account.thisSubAccount.users.FromName("operator")).functionOptions.Clear();
+			ControlMultiLabel screen = (ControlMultiLabel)Open("Labels", Manage.CONTROL_MULTILABEL);
+			ControlUserLabel label = screen.GetCurrentUserControl();
+			Assert.Equal(0, ((ComboBox)label.GetControl("Hopper")).SelectedIndex);
+			ComboBox outlet = (ComboBox)label.GetControl("Outlet");
+			outlet.SelectedIndex = -1;
+			label.HandleSetItem("Outlet=Outlet1");
+			Assert.Equal("Outlet1", outlet.SelectedItem);
+			screen.CloseControl();
+			label.Dispose();
+			Assert.False(label.tmrCheckPrinting.Enabled);
+		}
+
 		// A Session row moved to the Print queue; the operator's Auto Add choice is
 		// kept in the user's config file and read back at the next logon.
 		[Fact]

@@ -104,6 +104,7 @@ public class ControlUserLabel :  myClient {
 		if (disposing && components != null) {
 			components.Dispose();
 		}
+		if (disposing) tmrCheckPrinting.Dispose();
 		base.Dispose(disposing);
 	}
 
@@ -309,8 +310,8 @@ public class ControlUserLabel :  myClient {
 			TextBox txt = (TextBox)sender;
 			fromText = txt.Text;
 		} else {
-			ComboBox cb = (ComboBox)sender;
-			fromText = cb.SelectedItem.ToString();
+			ComboBox cb = sender as ComboBox;
+			fromText = (cb != null && cb.SelectedItem != null) ? cb.SelectedItem.ToString() : "";
 		}
 	}
 
@@ -347,7 +348,7 @@ public class ControlUserLabel :  myClient {
 				n = n.Replace("txtTo", "");
 			}
 		} else {
-			cCB = (ComboBox)sender;
+			cCB = sender as ComboBox;
 			if (cCB != null && cCB.SelectedItem != null) {
 				s = cCB.SelectedItem.ToString();
 				n = cCB.Name;
@@ -1901,15 +1902,16 @@ public class ControlUserLabel :  myClient {
 	public void LoadItem(string itemName)
 	{
 		Control ctrl = GetControl(itemName);
+		string loaded = user.GetFunctionOption(function.id, itemName);
 
-		if (ctrl != null) {
+		if (ctrl != null && loaded != null) {
 			if (ctrl.GetType() == typeof(TextBox)) {
 				TextBox txt = (TextBox)ctrl;
 				// Read-only boxes are not loaded, so their template text is kept.
-				if (!txt.ReadOnly) txt.Text = user.GetFunctionOption(function.id, itemName);
+				if (!txt.ReadOnly) txt.Text = loaded;
 			} else if (ctrl.GetType() == typeof(ComboBox)) {
 				ComboBox cbo = (ComboBox)ctrl;
-				if (cbo != null) cbo.SelectedItem = user.GetFunctionOption(function.id, itemName);
+				if (cbo != null) cbo.SelectedItem = loaded;
 			}
 		}
 	}
