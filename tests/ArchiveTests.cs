@@ -41,7 +41,7 @@ namespace Tests
 			File.WriteAllText(cfg + "parsers.xml", "<parsers><parser><name>Slide scan</name><id>0</id><processor><type>Code</type>" +
 				"<processor><fieldIndex>0</fieldIndex><delimiter>,</delimiter><type>Delimited</type><processor><item>0</item><type>SetItem</type></processor></processor>" +
 				"<processor><objectType>Slide</objectType><type>SelectObjectType</type><processor><item>1</item><type>SetItem</type></processor></processor></processor></parser></parsers>");
-			File.WriteAllText(cfg + "objects.xml", "<objects><object><name>Slide</name><id>0</id><fieldFormat>{ID}</fieldFormat></object></objects>");
+			File.WriteAllText(cfg + "objects.xml", "<objects><object><name>Slide</name><id>0</id><fieldFormat>{ID}</fieldFormat></object><object><name>Pot</name><id>1</id><fieldFormat /></object></objects>");
 			string ao = "<archiveObject><name>{0}</name><id>{1}</id><containsObjects>{2}</containsObjects></archiveObject>";
 			File.WriteAllText(cfg + "archiveObjects.xml", "<archiveObjects>" + string.Format(ao, "Site", 0, "False") + string.Format(ao, "Drawer", 1, "True") + "</archiveObjects>");
 			File.WriteAllText(cfg + "functions.xml", File.ReadAllText(cfg + "functions.xml").Replace("</functions>",
@@ -235,6 +235,20 @@ namespace Tests
 			Assert.Single(tvObjects.Nodes.Find("S100", true));
 			Assert.Empty(new tableData().GetFilteredObjects("s0 = 'S100'"));
 			Assert.Single(new tableFullData().GetFilteredObjects("s0 = 'S100'"));
+		}
+
+		// An object whose type has no field format is listed under its container by its id.
+		[Fact]
+		public void ObjectWithNoFieldFormatIsListedByItsId()
+		{
+			Select("Main");
+			AddDrawer();
+			itemVal r = new itemVal();
+			r.Add(Func.id, "P1"); r.Add(Func.ItemType, "Pot"); r.Add(Func.ArchiveParent, "BOX1"); r.Add(Func.AttachmentDesc, "-1");
+			Assert.True(new tableArchive().AddRecord(r, "P1"));
+
+			Select("BOX1");
+			Assert.Equal("P1", Get<TreeView>(screen, "tvObjects").Nodes.Find("P1", true)[0].Text);
 		}
 	}
 }

@@ -769,7 +769,7 @@ namespace melroTia
 
 					ObjectCollections.Object obj = (ObjectCollections.Object)ObjectCollections.Object.list.FromName(fn);
 					string val = archiveID;
-					if (obj != null)
+					if (obj != null && obj.FieldFormat != "")
 					{
 						string format = obj.FieldFormat;
 						format = ObjectCollections.Item.ConvertNamesToID(format);
@@ -832,7 +832,7 @@ namespace melroTia
 				string fn = tarRec.GetVal(Func.ItemType.ToString());
 
 				ObjectCollections.Object obj = (ObjectCollections.Object)ObjectCollections.Object.list.FromName(fn);
-				if (obj != null)
+				if (obj != null && obj.FieldFormat != "")
 				{
 					string format = obj.FieldFormat;
 					format = ObjectCollections.Item.ConvertNamesToID(format);

@@ -483,7 +483,7 @@ namespace melroTia
                     
                     Object o = (Object)Object.list.FromName(valName);
 
-                    if(o != null)
+                    if(o != null && o.FieldFormat != "")
                     {
                         
                         string fieldFormat = o.FieldFormat;

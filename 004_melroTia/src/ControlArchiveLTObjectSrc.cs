@@ -337,7 +337,7 @@ namespace melroTia
 				string str = itemval.GetVal(0.ToString());
 				string objectName = itemval.GetVal(1.ToString());
 				Object obj = (Object)Object.list.FromName(objectName);
-				if (obj != null)
+				if (obj != null && obj.FieldFormat != "")
 				{
 					string fieldFormat = obj.FieldFormat;
 					fieldFormat = Item.ConvertNamesToID(fieldFormat);				

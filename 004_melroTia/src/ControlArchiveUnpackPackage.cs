@@ -75,9 +75,9 @@ namespace melroTia
                 string formatData = r.GetVal(0.ToString());
                 string objectName = r.GetVal(1.ToString());
                 ObjectCollections.Object obj = (ObjectCollections.Object)ObjectCollections.Object.list.FromName(objectName);
-                // If the object type is unknown, the raw column 0 text is shown as the node label
-                // instead of the formatted fields.
-                if (obj != null)
+                // If the object type is unknown or has no field format, the raw column 0 text is shown
+                // as the node label instead of the formatted fields.
+                if (obj != null && obj.FieldFormat != "")
                 {
                     string items = obj.FieldFormat;
                     items = Item.ConvertNamesToID(items);
