@@ -73,7 +73,8 @@ namespace Tests
 
 		// Items and templates are saved to the config folder by SaveAll and read back by LoadAll
 		// as the program does at start-up; a template keeps item references by id in the file
-		// and by name in memory.
+		// and by name in memory. With no parsers file yet, LoadAll makes the None and Use Rules
+		// parsers.
 		[Fact]
 		public void TemplateAndItemsSurviveSaveAndLoad()
 		{
@@ -137,12 +138,16 @@ namespace Tests
 				Assert.Equal(7, fld2.itemID);
 				Assert.Equal(20.0f, fld2.Size.Width, 1);
 				Assert.Equal(4.0f, fld2.Size.Height, 1);
+
+				Parser.LoadAll();
+				Assert.True(Parser.list.NameExists(Parser.PARSER_NONE) && Parser.list.NameExists(Parser.PARSER_RULES));
 			}
 			finally
 			{
 				myConstants.folderConfig = oldConfig;
 				Item.list.Clear();
 				Template.list.Clear();
+				Parser.list.Clear();
 				Directory.Delete(dir, true);
 			}
 		}

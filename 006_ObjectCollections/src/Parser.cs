@@ -245,24 +245,24 @@ namespace ObjectCollections
 						list.Add(p);
 					}
 				}
-				catch
+				catch(Exception ex)
 				{
+					MessageBox.Show("Error loading parsers: " + ex.Message,"Warning",MessageBoxButtons.OK,MessageBoxIcon.Warning);
+				}
+			}
 
-				}
-
-				if(!list.NameExists(Parser.PARSER_NONE))
-				{
-					Parser p = new Parser(Parser.PARSER_NONE);
-					list.Add(p);
-					p.id = list.GetNextID();
-				}
-				if(!list.NameExists(Parser.PARSER_RULES))
-				{
-					Parser p = new Parser(Parser.PARSER_RULES);
-					p.id = list.GetNextID();
-					list.Add(p);
-				}
-            }
+			if(!list.NameExists(Parser.PARSER_NONE))
+			{
+				Parser p = new Parser(Parser.PARSER_NONE);
+				list.Add(p);
+				p.id = list.GetNextID();
+			}
+			if(!list.NameExists(Parser.PARSER_RULES))
+			{
+				Parser p = new Parser(Parser.PARSER_RULES);
+				p.id = list.GetNextID();
+				list.Add(p);
+			}
 		}
 
 		#endregion
