@@ -327,7 +327,7 @@ namespace CommonDB
 
 		/// <summary>
 		/// Int columns are read as Int32 and formatted, and every other type goes to GetString.
-		/// That call fails, returning false, on DBNull or on non-string types.
+		/// Either read fails, returning false, on DBNull or on a type it cannot read.
 		/// </summary>
 		public bool GetStringForce(string fname, ref string s)
 			{
@@ -358,11 +358,17 @@ namespace CommonDB
 				data = sqlRead.GetDataTypeName(index);
 				if(data == "int" || data == "integer")
 					{
-					// This read sits outside any try, so a DBNull int field throws out to the
-					// caller.
-					val = sqlRead.GetInt32(index);
-					s = string.Format("{0}", val);
-					return true;
+					try
+						{
+						val = sqlRead.GetInt32(index);
+						s = string.Format("{0}", val);
+						return true;
+						}
+					catch (Exception e) 
+						{
+						errorString = e.ToString();
+						return false;
+						}
 					}
 				else
 					{
@@ -373,8 +379,8 @@ namespace CommonDB
 			}
 
 		/// <summary>
-		/// This overload does not check whether the reader is closed, and its int branch is not
-		/// guarded against exceptions.
+		/// This overload does not check whether the reader is closed. A DBNull int field returns
+		/// false, as GetString does.
 		/// </summary>
 		public bool GetStringForce(int index, ref string s)
 			{
@@ -389,9 +395,17 @@ namespace CommonDB
 					{
 					case "int":
 					case "integer":
-						val = sqlRead.GetInt32(index);
-						s = string.Format("{0}", val);
-						result = true;
+						try
+							{
+							val = sqlRead.GetInt32(index);
+							s = string.Format("{0}", val);
+							result = true;
+							}
+						catch (Exception e) 
+							{
+							errorString = e.ToString();
+							result = false;
+							}
 						break;
 
 					default:
