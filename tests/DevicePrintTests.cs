@@ -199,12 +199,25 @@ namespace Tests
 				Assert.All(frames.Where(f => f[0] == 0x22), f => Assert.Equal(new byte[] { 6, 0, 0x51, 0x52, 0xFF }, f.Skip(3).Take(5)));
 				Assert.Equal(61, frames.SkipWhile(f => f[0] != 0x44).Count(f => f[0] == 0x1D));
 				Assert.Equal(new byte[] { 0x1E, 1, 120 }, frames.Last());
+
+				// With no system file and an axis file older than the PrintMate's, the missing part
+				// is not ticked as up to date.
+				File.Delete(myConstants.folderProgramRoot + "PMSYS_01022430.hex");
+				File.Delete(myConstants.folderProgramRoot + "PMAXIS_01022430.hex");
+				File.WriteAllText(myConstants.folderProgramRoot + "PMAXIS_01010900.hex", ":00000001FF\n");
+				List<bool> systemTicked = new List<bool>();
+				System.Windows.Forms.Timer check = new System.Windows.Forms.Timer { Interval = 100 };
+				check.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) { foreach (CheckBox c in f.Controls.Find("chkSystem", false)) systemTicked.Add(c.Checked); if (f.GetType().Name == "MessageBoxForm") f.AcceptButton.PerformClick(); } };
+				check.Start();
+				production.ButtonClicked(new ToolStripButton("Firmware"));
+				check.Stop();
+				Assert.Equal(new[] { false }, systemTicked.Distinct());
 			});
 		}
 
 		// The install assistant's firmware check page on the stand-in's old Colorflex firmware (stamp
-		// minutes under 30): of the newer files it picks the Colorflex ones, asks no model question
-		// and offers the update.
+		// minutes under 30): of the newer files it picks the Colorflex ones, passes over a file with
+		// no full stamp, asks no model question and offers the update.
 		[Fact]
 		public void FirmwareCheckPagePicksTheFilesOfTheConnectedModel()
 		{
@@ -216,6 +229,7 @@ namespace Tests
 					File.WriteAllText(myConstants.folderProgramRoot + "PMSYS_" + stamp + ".hex", ":00000001FF\n");
 					File.WriteAllText(myConstants.folderProgramRoot + "PMAXIS_" + stamp + ".hex", ":00000001FF\n");
 				}
+				File.WriteAllText(myConstants.folderProgramRoot + "PMSYS_1.hex", ":00000001FF\n");
 				List<string> asked = new List<string>();
 				System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 };
 				answer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) { asked.Add(f.Text); f.Close(); } };

@@ -181,10 +181,9 @@ namespace melroTia
 			{
 				// The stamp is the eight characters after the last underscore, the same layout
 				// GetDateTime reads.
-				string vers = filename.Substring(pos + 1, 8);
-			
 				try
 				{
+					string vers = filename.Substring(pos + 1, 8);
 					int day = int.Parse(vers.Substring(0, 2));
 					int month = int.Parse(vers.Substring(2, 2));
 					int year = int.Parse(vers.Substring(4, 2)) + 2000;

@@ -266,8 +266,8 @@ namespace ObjectCollections
 			
 			}
 
-			if(!uploadSystem)chkSystem.Checked=true;
-			if(!uploadAxis)chkAxis.Checked=true;
+			if(!uploadSystem && txtSystemVersion.Text!="")chkSystem.Checked=true;
+			if(!uploadAxis && txtAxisVersion.Text!="")chkAxis.Checked=true;
 
 			if(uploadSystem)
 			{
@@ -752,6 +752,12 @@ namespace ObjectCollections
 
 				}
 				PrintMate.Close();
+			}
+			else
+			{
+				PrintMate.Close();
+				MessageBox.Show("Error reading block");
+				return -1;
 			}
 
 			return 0;
