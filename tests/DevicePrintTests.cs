@@ -341,7 +341,7 @@ namespace Tests
 				record.Add("CaseNo", "S-77");
 				q.AddRecord(1, record);
 				q.Printing = true;
-				Wait(() => File.Exists(records), 10);
+				Wait(() => File.Exists(records) && File.ReadAllLines(records).Length > 1, 10);
 				string[] lines = File.ReadAllLines(records);
 				Assert.StartsWith("record\tSlide\t", lines[0]);
 				Assert.Contains("2026-01-02 03:04:05", lines[0]);
